@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using HQUtility;
 using System.Collections.Generic;
 using CNBData;
 using CNBView;

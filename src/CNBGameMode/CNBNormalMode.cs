@@ -177,7 +177,7 @@ namespace CNBGameMode
             CNBGame.CNBBrick tmpCNBBrick = tmpBrick.GetComponent<CNBGame.CNBBrick>();
             CNBGame.CNBBrick.CNBBrickInfo info = new CNBGame.CNBBrick.CNBBrickInfo
             {
-                BrickType = new System.Random().Next(2) == 0 ? CNBGame.CNBBrick.CNBBrickType.Square : CNBGame.CNBBrick.CNBBrickType.Ball,
+                BrickType = new System.Random().Next(2) == 0 ? CNBGame.CNBBrick.CNBBrickType.Diamond : CNBGame.CNBBrick.CNBBrickType.Ball,
                 InitialNumber = initialNumber,
                 SplitCount = splitCount
             };

@@ -1,4 +1,3 @@
-using CNBUI;
 using CNBData;
 using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;

@@ -9,7 +9,6 @@ using CNBUtil;
 using CNBWindow;
 using DG.Tweening;
 using GiftClient;
-using HQFramework.InfrastructureLib;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CNBRoot;
-using HQFramework.InfrastructureLib;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,4 +1,3 @@
-using GameUtil;
 
 namespace CNBViewMap
 {

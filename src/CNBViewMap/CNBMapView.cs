@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CNBGame;
-using CNBModule;
 using DG.Tweening;
 using SuperScrollView;
 using UnityEngine;
