@@ -115,7 +115,7 @@ namespace CNBGame
             AssetUtils.AddViewByPrefab(AssetUtils.GetView("CNBGameView", null, true), gameObject, -1);
             Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake.Instance.OnShakePositionChanged = OnShakePositionChanged;
 
-            CurGameMode = CNBPopodinoModeManager.Instance.PopodinoModeEnable ? CNBGameMode.Popodio : CNBGameMode.Normal;
+            CurGameMode = CNBPopodinoModeManager.Instance.PopodinoModeEnable ? CNBGameMode.Popodino : CNBGameMode.Normal;
 
             CNBBrickLauncher.Instance.InitGameMode();
 
