@@ -1,0 +1,8 @@
+namespace CNBEventLgger
+{
+    public class CNBPropItemModel
+    {
+        public CNBPropItemType item_type;
+        public string item_name;
+    }
+}

@@ -1,0 +1,7 @@
+namespace CNBEventLgger
+{
+    public enum CNBPropItemType
+    {
+        background
+    }
+}

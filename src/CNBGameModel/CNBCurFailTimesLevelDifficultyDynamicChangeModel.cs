@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+
+namespace CNBGameModel
+{
+    public class CNBCurFailTimesLevelDifficultyDynamicChangeModel
+    {
+        public int MinFailTimes;
+        public int MaxFailTimes;
+        public float BrickLaunchWaitForSecondsForLast;
+        public float BrickLaunchWaitForSecondsForLastBrickCrash;
+        public float DegreeOfDifficulty;
+
+        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
+        public static List<CNBCurFailTimesLevelDifficultyDynamicChangeModel> GetCurFailTimesLevelDifficultyDynamicChangeConfig(string path)
+        {
+            List<CNBCurFailTimesLevelDifficultyDynamicChangeModel> all = new List<CNBCurFailTimesLevelDifficultyDynamicChangeModel>();
+            var _csvLoader = new CSVLoader();
+            var asset = _csvLoader.LoadCSV("CSVTable/" + path);
+            foreach (var record in asset.Records)
+            {
+                CNBCurFailTimesLevelDifficultyDynamicChangeModel config = new CNBCurFailTimesLevelDifficultyDynamicChangeModel();
+                foreach (var head in asset.Headers)
+                {
+                    if (string.Equals(head, "MinFailTimes"))
+                    {
+                        config.MinFailTimes = Convert.ToInt32(record.GetField(head));
+                    }
+                    else if (string.Equals(head, "MaxFailTimes"))
+                    {
+                        config.MaxFailTimes = Convert.ToInt32(record.GetField(head));
+                    }
+                    else if (string.Equals(head, "BrickLaunchWaitForSecondsForLast"))
+                    {
+                        config.BrickLaunchWaitForSecondsForLast = float.Parse(record.GetField(head));
+                    }
+                    else if (string.Equals(head, "BrickLaunchWaitForSecondsForLastBrickCrash"))
+                    {
+                        config.BrickLaunchWaitForSecondsForLastBrickCrash = float.Parse(record.GetField(head));
+                    }
+                    else if (string.Equals(head, "DegreeOfDifficulty"))
+                    {
+                        config.DegreeOfDifficulty = float.Parse(record.GetField(head));
+                    }
+                }
+
+                all.Add(config);
+            }
+
+            return all;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace CNBUtil
+{
+    public enum AnimationType
+    {
+        coin,
+        diamond
+    }
+}

@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Linq;
+using CNBData;
+using CNBWindow;
+using UnityEngine;
+
+namespace CNBView
+{
+    public enum WindowType
+    {
+        SpinGuide,
+        CannonGuide,
+        UnlockMap,
+        OfflineBonus
+    }
+
+    /// <summary>
+    /// Home-screen pop-ups, opened one at a time in the order queued: the next one opens once
+    /// the last one has closed. Leaving the home screen drops what is left.
+    /// </summary>
+    public class CNBMainViewWindowQueue : MonoSingleton<CNBMainViewWindowQueue>
+    {
+        private readonly Queue<WindowType> _queue = new Queue<WindowType>();
+        private GameObject _current;
+        private bool _opening;
+
+        public void EnQueue(WindowType type)
+        {
+            _queue.Enqueue(type);
+        }
+
+        public void OpenViewInQueue()
+        {
+            _opening = true;
+            OpenNext();
+        }
+
+        private void Update()
+        {
+            if (_opening && _current == null)
+            {
+                OpenNext();
+            }
+        }
+
+        private void OpenNext()
+        {
+            while (_current == null)
+            {
+                if (_queue.Count == 0 || !WindowManager.GetView("HomeView/CNBHomeView"))
+                {
+                    _queue.Clear();
+                    _opening = false;
+                    return;
+                }
+                _current = Open(_queue.Dequeue());
+            }
+        }
+
+        private GameObject Open(WindowType type)
+        {
+            GameObject view = null;
+            switch (type)
+            {
+                case WindowType.SpinGuide:
+                    view = CNBTopWindow.Instance.ShowView("CNBSpinGuideView");
+                    view.GetComponent<CNBSpinGuideView>().SetTarget();
+                    CNBGameData.Instance.HasShowSpinGuide = true;
+                    break;
+                case WindowType.CannonGuide:
+                    view = CNBTopWindow.Instance.ShowView("CNBCannonGuideView");
+                    view.GetComponent<CNBCannonGuideView>().SetTarget();
+                    CNBGameData.Instance.HasShowCannonGuide = true;
+                    break;
+                case WindowType.UnlockMap:
+                    // The map may have been shown meanwhile (e.g. by a fire-speed upgrade).
+                    var ready = CNBSkinManager.Instance.ReadyUnlockSkinDic;
+                    if (ready.Count > 0)
+                    {
+                        view = WindowManager.ShowView("CNBUnlockMapView", WindowLevel.Max);
+                        view.GetComponent<CNBUnlockMapView>().initData(ready.Values.First());
+                    }
+                    break;
+                case WindowType.OfflineBonus:
+                    view = CNBTopWindow.Instance.ShowView("CNBOfflineBonusView");
+                    break;
+            }
+            return view;
+        }
+    }
+}

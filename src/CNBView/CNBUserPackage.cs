@@ -1,0 +1,112 @@
+using System.Collections;
+using CNBData;
+using CNBGame;
+using CNBRoot;
+using CNBWindow;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CNBView
+{
+    /// <summary>
+    /// The coin and diamond counters over every screen ("CNBUserPackageView"). Follows
+    /// OnUserPackageShowStateChange: "isShow" shows or hides the counters, "isShowCoin" the coin
+    /// counter, "HideCoinsAdd" (true = show) and "WithAnim" drive the coin "+" button, and
+    /// "DiamondAddStatu" the diamond "+" button. Back on the home screen (OnBackToMainUI) the
+    /// counters show again.
+    /// </summary>
+    public class CNBUserPackage : MonoSingleton<CNBUserPackage>
+    {
+        public enum PackageType
+        {
+            Coin,
+            Diamond
+        }
+
+        [SerializeField] private GameObject content;
+        [SerializeField] private CNBCoinView coinView;
+        [SerializeField] private Text diamondNum;
+        [SerializeField] private Image diamondIcon;
+        [SerializeField] private Button diamondAdd;
+
+        private void Awake()
+        {
+            instance = this;
+            NotificationCenter.DefaultCenter.AddObserver(this, CNBGameNotificationConst.OnUserPackageShowStateChange);
+            NotificationCenter.DefaultCenter.AddObserver(this, CNBGameNotificationConst.OnBackToMainUI);
+        }
+
+        private void Start()
+        {
+            coinView.ChangeViewPosition(true);
+            ShowDiamond();
+            CNBDataMananger.Instance.OnDiamondChange += ShowDiamond;
+            diamondAdd.onClick.AddListener(() =>
+            {
+                Singleton<EventLogger>.Instance.LogEvent("main_scene", "click", "add_diamonds");
+                CNBTransitionMask.Instance.PlayOnce(() => CNBTopWindow.Instance.ShowView("StoreView/CNBDiamondStoreView"));
+            });
+        }
+
+        private void OnDestroy()
+        {
+            NotificationCenter.DefaultCenter.RemoveObserver(this, CNBGameNotificationConst.OnUserPackageShowStateChange);
+            NotificationCenter.DefaultCenter.RemoveObserver(this, CNBGameNotificationConst.OnBackToMainUI);
+            CNBDataMananger.Instance.OnDiamondChange -= ShowDiamond;
+        }
+
+        public void OnUserPackageShowStateChange(NotificationCenter.Notification notification)
+        {
+            Hashtable data = notification.data;
+            if (data == null)
+            {
+                return;
+            }
+            if (data.ContainsKey("isShow"))
+            {
+                content.SetActive((bool)data["isShow"]);
+            }
+            if (data.ContainsKey("isShowCoin"))
+            {
+                coinView.gameObject.SetActive((bool)data["isShowCoin"]);
+            }
+            if (data.ContainsKey("HideCoinsAdd"))
+            {
+                coinView.UpdateAddImg((bool)data["HideCoinsAdd"], !data.ContainsKey("WithAnim") || (bool)data["WithAnim"]);
+            }
+            if (data.ContainsKey("DiamondAddStatu"))
+            {
+                diamondAdd.gameObject.SetActive((bool)data["DiamondAddStatu"]);
+            }
+        }
+
+        /// <summary>
+        /// Posts the "+" button state: shown on the home screen, hidden inside the stores.
+        /// </summary>
+        public static void PostAddButtonState(Component sender, bool show)
+        {
+            Hashtable data = new Hashtable() { { "HideCoinsAdd", show }, { "DiamondAddStatu", show }, { "WithAnim", show } };
+            NotificationCenter.DefaultCenter.PostNotification(sender, CNBGameNotificationConst.OnUserPackageShowStateChange, data);
+        }
+
+        public void OnBackToMainUI()
+        {
+            content.SetActive(true);
+        }
+
+        public Image GetIcon(PackageType type)
+        {
+            return type == PackageType.Coin ? coinView.Icon : diamondIcon;
+        }
+
+        public void CoinScaleAnimation()
+        {
+            coinView.CoinScaleAnimation();
+        }
+
+        private void ShowDiamond()
+        {
+            diamondNum.text = CNBDataMananger.Instance.NumberFormat(CNBDataMananger.Instance.Diamond, false);
+        }
+    }
+}

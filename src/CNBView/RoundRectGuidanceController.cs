@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CNBView
+{
+    /// <summary>
+    /// Guide mask with a rounded-rect hole over Target; taps inside the hole pass through the
+    /// GuidanceEventPenetrate on the same object.
+    /// </summary>
+    public class RoundRectGuidanceController : MonoBehaviour
+    {
+        private Image _target;
+
+        public Image Target
+        {
+            get { return _target; }
+            set
+            {
+                _target = value;
+                GetComponent<GuidanceEventPenetrate>().SetTargetImage(value);
+            }
+        }
+    }
+}

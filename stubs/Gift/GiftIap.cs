@@ -1,0 +1,63 @@
+// Stand-in for the Gift SDK billing (GiftCore.Iap): purchases answer unpaid unless a test sets a paid answer.
+using System.Collections.Generic;
+using GiftClient;
+using GiftUnityNetwork;
+using UnityEngine;
+using UnityEngine.Purchasing;
+
+namespace GiftCore.Iap
+{
+    public class PurchaseManager
+    {
+        public enum eIapResult { ok, userCancel, validPurchaseError }
+    }
+
+    public class IapManager : MonoSingleton<IapManager>
+    {
+        public delegate void IapResult(PurchaseManager.eIapResult result, Product product, string error);
+
+        // Test-only: set by a test. The next purchase consumes it and answers paid; Engine.Reset clears it.
+        public static bool NextAnswerPaid;
+
+        static IapManager()
+        {
+            Engine.Resetting += () => NextAnswerPaid = false;
+        }
+
+        static readonly HashSet<string> paidReceipts = new HashSet<string>();
+        static int orders;
+
+        public void PurchaseItem(GiftIAPInfo info, IapResult callback)
+        {
+            bool paid = NextAnswerPaid;
+            NextAnswerPaid = false;
+            ProductType type = info.sku.Contains("subscribe") ? ProductType.Subscription
+                : info.sku.Contains("ads") ? ProductType.NonConsumable : ProductType.Consumable;
+            string receipt = paid ? "receipt-" + (++orders) : null;
+            if (paid) paidReceipts.Add(receipt);
+            Product product = new Product(new ProductDefinition { id = info.product_id, type = type },
+                new ProductMetadata { localizedTitle = info.sku, localizedPrice = (decimal)info.price, isoCurrencyCode = "USD" }, receipt);
+            Debug.Log("[IapManager] purchase " + info.product_id + (paid ? ": paid" : ": cancelled"));
+            Deferred.Later(() => callback(paid ? PurchaseManager.eIapResult.ok : PurchaseManager.eIapResult.userCancel, product, paid ? null : "cancelled"));
+        }
+
+        // The server accepts each paid order once; anything else fails with code 1.
+        public static void CheckOrderOnServer(Product product, GiftIAPInfo info, RequestSuccess<PurchaseOutput> onSuccess, RequestFail onFail)
+        {
+            bool known = product != null && product.receipt != null && paidReceipts.Remove(product.receipt);
+            Deferred.Answer(onSuccess, onFail, () => new PurchaseOutput(), known ? 0 : 1);
+        }
+    }
+}
+
+namespace Gift.Utils
+{
+    public static class DictionaryUtils
+    {
+        public static void UpdateDic<TKey, TValue>(ref Dictionary<TKey, TValue> dic, TKey key, TValue value)
+        {
+            if (dic == null) dic = new Dictionary<TKey, TValue>();
+            dic[key] = value;
+        }
+    }
+}
