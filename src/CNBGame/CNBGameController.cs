@@ -118,8 +118,14 @@ namespace CNBGame
             CurGameMode = CNBPopodinoModeManager.Instance.PopodinoModeEnable ? CNBGameMode.Popodino : CNBGameMode.Normal;
 
             CNBBrickLauncher.Instance.InitGameMode();
+            RegisterEvent();
 
             HQSound.PlayMusic("CNBMainBgAudio", MainBgAudioVolume, true);
+        }
+
+        private void OnDestroy()
+        {
+            RemoveEvent();
         }
 
         private void OnShakePositionChanged(Vector2 position)
