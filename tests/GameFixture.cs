@@ -44,3 +44,42 @@ public static class Views
 		return t.gameObject;
 	}
 }
+
+public static class Game
+{
+	// Starts a round as the player does: a tap on the home view's start area.
+	public static void StartRound()
+	{
+		Assert.True(Engine.Click(Views.Child(WindowManager.GetView("HomeView/CNBHomeView"), "StartArea")));
+		Engine.Run(1.2f);
+	}
+
+	// Back to the home screen from wherever a test left the game: the round ends, every view the
+	// round opened closes, ResetGame runs and the home view opens again, as after a game over.
+	public static void BackHome()
+	{
+		CNBGame.CNBGameController controller = CNBGame.CNBGameController.Instance;
+		if (controller.CurGameStatus == CNBGame.CNBGameStatus.Gaming || controller.CurGameStatus == CNBGame.CNBGameStatus.Guide)
+		{
+			controller.CurGameStatus = CNBGame.CNBGameStatus.GameOver;
+		}
+		Transform root = GameObject.Find("UIRoot").transform;
+		for (int i = 0; i < root.childCount; i++)
+		{
+			Transform layer = root.GetChild(i);
+			for (int j = 0; j < layer.childCount; j++)
+			{
+				string name = layer.GetChild(j).name;
+				if (name != "CNBUserPackageView" && name != "CNBDoubleStatuView")
+				{
+					UnityEngine.Object.Destroy(layer.GetChild(j).gameObject);
+				}
+			}
+		}
+		Engine.Step();
+		Time.timeScale = 1;
+		controller.ResetGame();
+		WindowManager.ShowView("HomeView/CNBHomeView");
+		Engine.Run(1f);
+	}
+}
