@@ -47,6 +47,7 @@ public static class Program
 		CNBScenes.Boot();
 		Engine.Run(seconds);
 		Engine.Quit();
+		Console.WriteLine("[example] game mode: " + CNBGame.CNBGameController.Instance.CurGameMode);
 		GameObject normal = GameObject.Find("Window(Normal)");
 		if (normal != null)
 		{

@@ -34,10 +34,9 @@ namespace CNBData
             return OfflineCoins > 0;
         }
 
-        // Adds the offline coins times multiple (e.g. 2 after a video) and clears them.
-        public void CollectOfflineCoins(int multiple)
+        public void CollectOfflineCoins()
         {
-            CNBDataMananger.Instance.Coin += OfflineCoins * multiple;
+            CNBDataMananger.Instance.Coin += OfflineCoins;
             OfflineCoins = 0;
         }
     }

@@ -37,6 +37,7 @@ namespace CNBData
             foreach (DoubleFunctionType type in Enum.GetValues(typeof(DoubleFunctionType)))
             {
                 _remainTime[type] = CNBPrefsHelper.Instance.GetValue(UNITY_CNB_ADDITION_FUNCTION_TIME + type, 0f);
+                SetRunning(type, _remainTime[type] > 0);
             }
         }
 

@@ -3,8 +3,8 @@ namespace CNBData
     using System;
     using System.Collections.Generic;
     /// <summary>
-    /// Upgrade property per level, from CSVTable/CNBUpgradeConfig: a Level column and one column
-    /// per GameUpgradeType name holding that level's property value.
+    /// Upgrade property per level, from CSVTable/CNBUpgradeConfig: a Level column, one column
+    /// per GameUpgradeType name holding that level's property value, and the Price of that level.
     /// </summary>
     public class CNBUpgradeManager : Singleton<CNBUpgradeManager>
     {
@@ -17,14 +17,17 @@ namespace CNBData
         }
 
         private Dictionary<GameUpgradeType, Dictionary<int, float>> _propertyDic;
+        private Dictionary<int, int> _priceDic;
 
         public void Init()
         {
             _propertyDic = new Dictionary<GameUpgradeType, Dictionary<int, float>>();
+            _priceDic = new Dictionary<int, int>();
             var asset = new CSVLoader().LoadCSV("CSVTable/" + CNBDivideGroupManager.Instance.AdjustResourcePath("CNBUpgradeConfig"));
             foreach (var record in asset.Records)
             {
                 int level = Convert.ToInt32(record.GetField("Level"));
+                _priceDic[level] = Convert.ToInt32(record.GetField("Price"));
                 foreach (var head in asset.Headers)
                 {
                     GameUpgradeType type;
@@ -49,6 +52,14 @@ namespace CNBData
                 level--;
             }
             return levels[level];
+        }
+
+        // The price of the type's next level; past the end of the table, the last listed price.
+        public int NextPrice(GameUpgradeType type)
+        {
+            CNBGameData data = CNBGameData.Instance;
+            int level = type == GameUpgradeType.fire_speed ? data.CurSpeedLevel : type == GameUpgradeType.fire_power ? data.CurPowerLevel : type == GameUpgradeType.coins ? data.CurCoinLevel : data.CurOfflineLevel;
+            return _priceDic[Math.Min(level + 1, _priceDic.Count)];
         }
 
         public float CurSpeedProperty()

@@ -285,6 +285,7 @@ namespace CNBGame
             else
             {
                 CurGameStatus = CNBGameStatus.GameOver;
+                CNBGameData.Instance.CurLevelPlayGameFailTimes++;
                 CNBBrickLauncher.Instance.StopLaunch();
                 GotoGameOverUI(true, colliderBrick);
                 NotificationCenter.DefaultCenter.PostNotification(this, CNBGameNotificationConst.OnGameOver);

@@ -26,6 +26,7 @@ namespace CNBGame
 
 		private void Start()
 		{
+			MonoSingleton<CNBGameController>.Instance.OnGameStatusChange += this.OnGameStatusChange;
 			this._pauseBtn.onClick.AddListener(delegate()
 			{
 				// Skips the press if the pause view is already open, so the game is not paused
@@ -36,6 +37,23 @@ namespace CNBGame
 					Singleton<CNBWindow.CNBTopWindow>.Instance.ShowView("CNBPauseView");
 				}
 			});
+		}
+
+		private void OnDestroy()
+		{
+			MonoSingleton<CNBGameController>.Instance.OnGameStatusChange -= this.OnGameStatusChange;
+		}
+
+		private void OnGameStatusChange(CNBGameStatus from, CNBGameStatus to)
+		{
+			if (to == CNBGameStatus.Gaming)
+			{
+				this.GameStatuIsGaming();
+			}
+			else
+			{
+				this.GameStatuIsOther();
+			}
 		}
 
 		public void GameStatuIsGaming()

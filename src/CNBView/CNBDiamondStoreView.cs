@@ -10,8 +10,7 @@ namespace CNBView
 {
     /// <summary>
     /// In-app store: one item per consumable pack of CNBPurchaseManager (diamond packs above,
-    /// coin packs below) and the no-ads pack. A pack pays out once the server has verified the
-    /// order.
+    /// coin packs below). A pack pays out once the server has verified the order.
     /// </summary>
     public class CNBDiamondStoreView : MonoBehaviour
     {
@@ -22,7 +21,6 @@ namespace CNBView
         [SerializeField] private Transform coinContent;
         // Item prefab with children "Count" (Text), "Price" (Text) and "Buy" (Button).
         [SerializeField] private GameObject item;
-        [SerializeField] private Button noAds;
         [SerializeField] private Button back;
 
         private void Start()
@@ -34,42 +32,24 @@ namespace CNBView
                 Dictionary<string, GameObject> all = GameUIUtils.CollectAllGameObjects(Instantiate(item, coins ? coinContent : diamondContent));
                 all["Count"].GetComponent<Text>().text = pack.reward_count.ToString();
                 all["Price"].GetComponent<Text>().text = "$" + pack.price;
-                all["Buy"].GetComponent<Button>().onClick.AddListener(() => Buy(pack, () =>
+                all["Buy"].GetComponent<Button>().onClick.AddListener(() => CNBPurchaseManager.Instance.Purchase(pack, null, (success, fail) =>
                 {
-                    if (coins)
+                    if (success != null && coins)
                     {
                         CNBDataMananger.Instance.Coin += pack.reward_count;
                     }
-                    else
+                    else if (success != null)
                     {
                         CNBDataMananger.Instance.Diamond += pack.reward_count;
                     }
                 }));
             }
 
-            GiftIAPInfo noAdsPack;
-            bool hasNoAds = CNBPurchaseManager.Instance.NoAdsDic.TryGetValue(CNBDataMananger.NoAdIapSku, out noAdsPack);
-            noAds.gameObject.SetActive(hasNoAds && !CNBDataMananger.Instance.isNoAds);
-            noAds.onClick.AddListener(() => Buy(noAdsPack, () =>
-            {
-                CNBDataMananger.Instance.isNoAds = true;
-                noAds.gameObject.SetActive(false);
-            }));
-
             back.onClick.AddListener(() => CNBTransitionMask.Instance.PlayOnce(() =>
             {
                 CNBTopWindow.Instance.CloseView(ViewName);
                 CNBUserPackage.PostAddButtonState(this, true);
             }));
-        }
-
-        private static void Buy(GiftIAPInfo info, System.Action payOut)
-        {
-            Singleton<EventLogger>.Instance.LogEvent("purchase", "click", info.product_id);
-            CNBPurchaseManager.Instance.Purchase(info, null, (success, fail) =>
-            {
-                if (success != null) payOut();
-            });
         }
 
         /// <summary>

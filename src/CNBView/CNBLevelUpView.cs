@@ -433,7 +433,7 @@ namespace CNBView
       }
 
       /// <summary>
-      /// BottomObj and TopObj are dismissed here, so a bonus view must have assigned them first.
+      /// BottomObj and TopObj are set only when the bonus view was opened.
       /// </summary>
       private void ContinueGame()
       {
@@ -442,8 +442,8 @@ namespace CNBView
          shadeR.SetActive(false);
          container.SetActive(false);
          mask.DOFade(0, 0.34f).SetUpdate(true);
-         BottomObj.GetComponent<CNBInOutAnim>().Dismiss();
-         TopObj.GetComponent<CNBMainTopContainer>().Dismiss();
+         BottomObj?.GetComponent<CNBInOutAnim>().Dismiss();
+         TopObj?.GetComponent<CNBMainTopContainer>().Dismiss();
          Destroy(levelUpParticle.gameObject);
          this.tip.gameObject.SetActive(false);
          _startGame = true;

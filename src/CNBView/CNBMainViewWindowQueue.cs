@@ -78,7 +78,9 @@ namespace CNBView
                     if (ready.Count > 0)
                     {
                         view = WindowManager.ShowView("CNBUnlockMapView", WindowLevel.Max);
-                        view.GetComponent<CNBUnlockMapView>().initData(ready.Values.First());
+                        CNBUnlockMapView unlock = view.GetComponent<CNBUnlockMapView>();
+                        unlock.initData(ready.Values.First());
+                        unlock.OnCloseWindow = () => { _current = null; OpenNext(); };
                     }
                     break;
                 case WindowType.OfflineBonus:

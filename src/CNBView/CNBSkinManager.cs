@@ -16,8 +16,6 @@ namespace CNBView
             Normal
         }
 
-        private const int DefaultBulletSkinID = 301;
-
         public Dictionary<int, CNBBackgroundConditionModel> MapConditionDic = new Dictionary<int, CNBBackgroundConditionModel>();
         public Dictionary<int, CNBSkinConditionModel> CannonConditionDic = new Dictionary<int, CNBSkinConditionModel>();
         public Dictionary<int, CNBSkinConditionModel> BulletConditionDic = new Dictionary<int, CNBSkinConditionModel>();
@@ -44,12 +42,6 @@ namespace CNBView
                 {
                     AddUnlockedSkinName(skin.ID);
                 }
-            }
-
-            // Map and cannon IDs fall back in their getters; the bullet ID is checked here.
-            if (!BulletConditionDic.ContainsKey(CNBDataMananger.Instance.CurrentBulletSkinID))
-            {
-                CNBDataMananger.Instance.CurrentBulletSkinID = DefaultBulletSkinID;
             }
         }
 

@@ -10,31 +10,22 @@ using UnityEngine.UI;
 namespace CNBView
 {
     /// <summary>
-    /// Skin store with Map, Cannon and Bullet tabs. The items of a tab sit in the content of the
-    /// CNBScrollContent picker in store order. Tapping an owned skin selects it; a locked one is
-    /// bought for diamonds (Type 2), offers the VIP subscription (the VIP cannon) or explains its
-    /// unlock condition (CNBUnlockTipView).
+    /// Skin store: the skins of one type as CNBStoreItem children of the CNBScrollContent picker.
+    /// Tapping an unlocked skin selects it; a locked one opens CNBUnlockTipView.
     /// </summary>
     public class CNBStoreView : MonoBehaviour
     {
-        private const string ViewName = "StoreView/CNBStoreView";
-
         [SerializeField] private CNBScrollContent picker;
         [SerializeField] private GameObject item;
         [SerializeField] private Button mapTab;
         [SerializeField] private Button cannonTab;
         [SerializeField] private Button bulletTab;
         [SerializeField] private Button back;
-        // VIP offer with the buttons "Week", "Month", "Year" and "Close".
-        [SerializeField] private GameObject vipReward;
 
-        private CNBStoreItem.SkinType _type;
+        // Set by the cannon guide when it opens the store.
+        public bool ShowVipRewardView;
+
         private readonly List<CNBStoreItem> _items = new List<CNBStoreItem>();
-
-        public bool ShowVipRewardView
-        {
-            set { vipReward.SetActive(value && !CNBSubscribeVIPManager.Instance.IsSubscribing); }
-        }
 
         private void Start()
         {
@@ -43,32 +34,13 @@ namespace CNBView
             bulletTab.onClick.AddListener(() => Init(CNBStoreItem.SkinType.Bullet));
             back.onClick.AddListener(() => CNBTransitionMask.Instance.PlayOnce(() =>
             {
-                WindowManager.CloseView(ViewName);
+                Destroy(gameObject);
                 CNBUserPackage.PostAddButtonState(this, true);
-            }));
-
-            Dictionary<string, GameObject> vip = GameUIUtils.CollectAllGameObjects(vipReward);
-            SubscribeOn(vip["Week"], CNBPurchaseManager.SkuSubscribeForWeek);
-            SubscribeOn(vip["Month"], CNBPurchaseManager.SkuSubscribeForMonth);
-            SubscribeOn(vip["Year"], CNBPurchaseManager.SkuSubscribeForYear);
-            vip["Close"].GetComponent<Button>().onClick.AddListener(() => vipReward.SetActive(false));
-        }
-
-        private void SubscribeOn(GameObject button, string sku)
-        {
-            button.GetComponent<Button>().onClick.AddListener(() => CNBSubscribeVIPManager.Instance.Subscribe(sku, paid =>
-            {
-                if (paid)
-                {
-                    vipReward.SetActive(false);
-                    Init(_type);
-                }
             }));
         }
 
         public void Init(CNBStoreItem.SkinType type)
         {
-            _type = type;
             // Old items leave the content at once, so the picker counts only the new ones.
             foreach (CNBStoreItem old in _items)
             {
@@ -76,10 +48,13 @@ namespace CNBView
                 Destroy(old.gameObject);
             }
             _items.Clear();
-            Transform content = picker.GetComponent<ScrollRect>().content;
-            foreach (CNBSkinConditionModel skin in Skins(type))
+            CNBSkinManager skins = CNBSkinManager.Instance;
+            IEnumerable<CNBSkinConditionModel> list = type == CNBStoreItem.SkinType.Map ? skins.MapConditionDic.Values.OrderBy(m => m.Order)
+                : type == CNBStoreItem.SkinType.Cannon ? skins.CannonShowInStoreList.Select(id => skins.CannonConditionDic[id])
+                : skins.BulletConditionDic.Values.OrderBy(m => m.Order);
+            foreach (CNBSkinConditionModel skin in list)
             {
-                CNBStoreItem storeItem = Instantiate(item, content).GetComponent<CNBStoreItem>();
+                CNBStoreItem storeItem = Instantiate(item, picker.GetComponent<ScrollRect>().content).GetComponent<CNBStoreItem>();
                 storeItem.CurItemSkinBean = new CNBStoreItem.StoreSkinBean
                 {
                     SkinType = type,
@@ -91,7 +66,7 @@ namespace CNBView
                     FireSpeedProperty = skin.FireSpeed,
                     FirePowerProperty = skin.FirePower,
                     CoinsProperty = skin.Coins,
-                    HasUnlock = CNBSkinManager.Instance.HasUnlock(skin),
+                    HasUnlock = skins.HasUnlock(skin),
                     OnClick = OnItemClick
                 };
                 _items.Add(storeItem);
@@ -100,57 +75,30 @@ namespace CNBView
             picker.Init();
         }
 
-        private static IEnumerable<CNBSkinConditionModel> Skins(CNBStoreItem.SkinType type)
-        {
-            CNBSkinManager skins = CNBSkinManager.Instance;
-            switch (type)
-            {
-                case CNBStoreItem.SkinType.Map:
-                    return skins.MapConditionDic.Values.OrderBy(m => m.Order);
-                case CNBStoreItem.SkinType.Cannon:
-                    return skins.CannonShowInStoreList.Select(id => skins.CannonConditionDic[id]);
-                default:
-                    return skins.BulletConditionDic.Values.OrderBy(m => m.Order);
-            }
-        }
-
         private void OnItemClick(CNBStoreItem storeItem)
         {
             CNBStoreItem.StoreSkinBean bean = storeItem.CurItemSkinBean;
-            CNBDataMananger data = CNBDataMananger.Instance;
             if (!bean.HasUnlock)
             {
-                if (bean.ID == CNBSubscribeVIPManager.Instance.VipCannonID)
-                {
-                    ShowVipRewardView = true;
-                    return;
-                }
-                if (bean.Type != 2 || data.Diamond < bean.UnlockNumber)
-                {
-                    CNBTopWindow.Instance.ShowView("CNBUnlockTipView").GetComponent<CNBUnlockTipView>().initData(bean);
-                    return;
-                }
-                data.Diamond -= bean.UnlockNumber;
-                CNBSkinManager.Instance.AddUnlockedSkinName(bean.ID);
-                bean.HasUnlock = true;
-                storeItem.RefreshUI();
+                CNBTopWindow.Instance.ShowView("CNBUnlockTipView").GetComponent<CNBUnlockTipView>().initData(bean);
+                return;
             }
-
             picker.index = _items.IndexOf(storeItem);
             picker.MoveScroll();
-            switch (bean.SkinType)
+            CNBDataMananger data = CNBDataMananger.Instance;
+            if (bean.SkinType == CNBStoreItem.SkinType.Map)
             {
-                case CNBStoreItem.SkinType.Map:
-                    data.CurrentMapSkinID = bean.ID;
-                    NotificationCenter.DefaultCenter.PostNotification(this, CNBGameNotificationConst.OnMapSkinChange);
-                    break;
-                case CNBStoreItem.SkinType.Cannon:
-                    data.CurrentCannonSkinID = bean.ID;
-                    NotificationCenter.DefaultCenter.PostNotification(this, CNBGameNotificationConst.OnCannonSkinChange);
-                    break;
-                default:
-                    data.CurrentBulletSkinID = bean.ID;
-                    break;
+                data.CurrentMapSkinID = bean.ID;
+                NotificationCenter.DefaultCenter.PostNotification(this, CNBGameNotificationConst.OnMapSkinChange);
+            }
+            else if (bean.SkinType == CNBStoreItem.SkinType.Cannon)
+            {
+                data.CurrentCannonSkinID = bean.ID;
+                NotificationCenter.DefaultCenter.PostNotification(this, CNBGameNotificationConst.OnCannonSkinChange);
+            }
+            else
+            {
+                data.CurrentBulletSkinID = bean.ID;
             }
             storeItem.SelectCurItemEffect(null);
         }

@@ -10,10 +10,9 @@ namespace CNBView
 {
     /// <summary>
     /// The coin and diamond counters over every screen ("CNBUserPackageView"). Follows
-    /// OnUserPackageShowStateChange: "isShow" shows or hides the counters, "isShowCoin" the coin
-    /// counter, "HideCoinsAdd" (true = show) and "WithAnim" drive the coin "+" button, and
-    /// "DiamondAddStatu" the diamond "+" button. Back on the home screen (OnBackToMainUI) the
-    /// counters show again.
+    /// OnUserPackageShowStateChange: "HideCoinsAdd" (true = show) and "WithAnim" drive the coin "+"
+    /// button, "DiamondAddStatu" the diamond "+" button, and "isShow" both "+" buttons (the store
+    /// entries, hidden during play).
     /// </summary>
     public class CNBUserPackage : MonoSingleton<CNBUserPackage>
     {
@@ -23,7 +22,6 @@ namespace CNBView
             Diamond
         }
 
-        [SerializeField] private GameObject content;
         [SerializeField] private CNBCoinView coinView;
         [SerializeField] private Text diamondNum;
         [SerializeField] private Image diamondIcon;
@@ -33,7 +31,6 @@ namespace CNBView
         {
             instance = this;
             NotificationCenter.DefaultCenter.AddObserver(this, CNBGameNotificationConst.OnUserPackageShowStateChange);
-            NotificationCenter.DefaultCenter.AddObserver(this, CNBGameNotificationConst.OnBackToMainUI);
         }
 
         private void Start()
@@ -51,7 +48,6 @@ namespace CNBView
         private void OnDestroy()
         {
             NotificationCenter.DefaultCenter.RemoveObserver(this, CNBGameNotificationConst.OnUserPackageShowStateChange);
-            NotificationCenter.DefaultCenter.RemoveObserver(this, CNBGameNotificationConst.OnBackToMainUI);
             CNBDataMananger.Instance.OnDiamondChange -= ShowDiamond;
         }
 
@@ -64,11 +60,8 @@ namespace CNBView
             }
             if (data.ContainsKey("isShow"))
             {
-                content.SetActive((bool)data["isShow"]);
-            }
-            if (data.ContainsKey("isShowCoin"))
-            {
-                coinView.gameObject.SetActive((bool)data["isShowCoin"]);
+                coinView.UpdateAddImg((bool)data["isShow"]);
+                diamondAdd.gameObject.SetActive((bool)data["isShow"]);
             }
             if (data.ContainsKey("HideCoinsAdd"))
             {
@@ -87,11 +80,6 @@ namespace CNBView
         {
             Hashtable data = new Hashtable() { { "HideCoinsAdd", show }, { "DiamondAddStatu", show }, { "WithAnim", show } };
             NotificationCenter.DefaultCenter.PostNotification(sender, CNBGameNotificationConst.OnUserPackageShowStateChange, data);
-        }
-
-        public void OnBackToMainUI()
-        {
-            content.SetActive(true);
         }
 
         public Image GetIcon(PackageType type)

@@ -274,5 +274,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) => D[key] = value ?? "";
         public static void Save() => File.WriteAllText(FileName, JsonMapper.ToJson(D));
+        // Stand-in only: drops what is in memory, so the next use reads the saved file, as after a restart.
+        public static void Reload() => d = null;
     }
 }

@@ -33,11 +33,33 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class ScrollRect : MonoBehaviour
+    // Horizontal only, no inertia: a drag moves horizontalNormalizedPosition by its delta over the
+    // content's overhang (content width minus the view's), and the content is placed for it.
+    public class ScrollRect : MonoBehaviour, EventSystems.IDragHandler
     {
         public RectTransform content;
         public float horizontalNormalizedPosition;
         public float decelerationRate = 0.135f;
+
+        float Overhang => content.sizeDelta.x - ((RectTransform)transform).sizeDelta.x;
+        public void OnDrag(EventSystems.PointerEventData e) => horizontalNormalizedPosition -= e.delta.x / Overhang;
+        void LateUpdate() => content.anchoredPosition = new Vector2(-horizontalNormalizedPosition * Overhang, content.anchoredPosition.y);
+    }
+
+    // The active children in a row `spacing` apart, the first at the origin; the content is as wide
+    // as its parent plus the row (as if padded by half the parent's width at both ends).
+    public class HorizontalLayoutGroup : MonoBehaviour
+    {
+        public float spacing;
+
+        void LateUpdate()
+        {
+            RectTransform r = (RectTransform)transform;
+            int n = 0;
+            for (int i = 0; i < r.childCount; i++)
+                if (r.GetChild(i).gameObject.activeSelf) r.GetChild(i).localPosition = new Vector3(spacing * n++, 0, 0);
+            r.sizeDelta = new Vector2(((RectTransform)r.parent).sizeDelta.x + spacing * (n - 1), r.sizeDelta.y);
+        }
     }
 
     public abstract class BaseMeshEffect : MonoBehaviour { }
