@@ -21,9 +21,14 @@ namespace CNBView
         [SerializeField] private Button cannonTab;
         [SerializeField] private Button bulletTab;
         [SerializeField] private Button back;
+        // VIP subscription offer with the buttons "Week", "Month", "Year" and "Close".
+        [SerializeField] private GameObject vipReward;
 
-        // Set by the cannon guide when it opens the store.
-        public bool ShowVipRewardView;
+        // Set by the cannon guide when it opens the store; shown only to a player not subscribing.
+        public bool ShowVipRewardView
+        {
+            set { vipReward.SetActive(value && !CNBSubscribeVIPManager.Instance.IsSubscribing); }
+        }
 
         private readonly List<CNBStoreItem> _items = new List<CNBStoreItem>();
 
@@ -36,6 +41,24 @@ namespace CNBView
             {
                 Destroy(gameObject);
                 CNBUserPackage.PostAddButtonState(this, true);
+            }));
+
+            Dictionary<string, GameObject> vip = GameUIUtils.CollectAllGameObjects(vipReward);
+            SubscribeOn(vip["Week"], CNBPurchaseManager.SkuSubscribeForWeek);
+            SubscribeOn(vip["Month"], CNBPurchaseManager.SkuSubscribeForMonth);
+            SubscribeOn(vip["Year"], CNBPurchaseManager.SkuSubscribeForYear);
+            vip["Close"].GetComponent<Button>().onClick.AddListener(() => vipReward.SetActive(false));
+        }
+
+        private void SubscribeOn(GameObject button, string sku)
+        {
+            button.GetComponent<Button>().onClick.AddListener(() => CNBSubscribeVIPManager.Instance.Subscribe(sku, paid =>
+            {
+                if (paid)
+                {
+                    vipReward.SetActive(false);
+                    Init(picker.curStore);
+                }
             }));
         }
 
@@ -78,6 +101,11 @@ namespace CNBView
         private void OnItemClick(CNBStoreItem storeItem)
         {
             CNBStoreItem.StoreSkinBean bean = storeItem.CurItemSkinBean;
+            if (!bean.HasUnlock && bean.ID == CNBSubscribeVIPManager.Instance.VipCannonID)
+            {
+                ShowVipRewardView = true;
+                return;
+            }
             if (!bean.HasUnlock)
             {
                 CNBTopWindow.Instance.ShowView("CNBUnlockTipView").GetComponent<CNBUnlockTipView>().initData(bean);

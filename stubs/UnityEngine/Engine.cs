@@ -176,7 +176,6 @@ namespace UnityEngine
         public static float deltaTime => (float)dt;
         public static float unscaledDeltaTime => (float)udt;
         public static float time => (float)t;
-        public static float unscaledTime => (float)ut;
         public static float realtimeSinceStartup => (float)ut;
     }
 

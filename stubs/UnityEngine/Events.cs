@@ -22,8 +22,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
-        public void RemoveListener(UnityAction call) => calls?.Remove(call);
-        public void RemoveAllListeners() => calls?.Clear();
 
         // Persistent calls first, then runtime listeners, as Unity does.
         public void Invoke()
