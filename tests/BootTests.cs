@@ -1,9 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [Collection("Game")]
-public class BootTests
+public class BootTests : GameTest
 {
 	[Fact]
 	public void BootReachesTheHomeScreen()
@@ -11,9 +10,8 @@ public class BootTests
 		Assert.NotNull(WindowManager.GetView("HomeView/CNBHomeView"));
 		Assert.NotNull(WindowManager.GetView("CNBDoubleStatuView"));
 		Assert.Equal(2, GameObject.Find("Window(Normal)").transform.childCount);
-		Assert.Equal(CNBGame.CNBGameStatus.Idle, CNBGame.CNBGameController.Instance.CurGameStatus);
-		Text coins = Views.Child(WindowManagerV2.GetView("CNBUserPackageView", 0), "Content/Coin/CoinUI/Num").GetComponent<Text>();
-		Assert.Equal("250", coins.text);
+		Assert.Equal(CNBGame.CNBGameStatus.Idle, Game.Status);
+		Assert.Equal("250", Views.Text(WindowManagerV2.GetView("CNBUserPackageView", 0), "Content/Coin/CoinUI/Num"));
 		Assert.Equal(0.6f, HQSound.Playing["CNBMainBgAudio"]);
 		Assert.Empty(Engine.Errors);
 	}
@@ -29,17 +27,14 @@ public class BootTests
 			CNBRoot.CNBGameSetUp.Instance.DoSetup();
 			Engine.Step();
 			Assert.True(dialog.activeSelf);
-			Assert.True(Engine.Click(Views.Child(dialog, "Content/Close")));
-			Engine.Run(0.6f);
+			Views.Tap(dialog, "Content/Close", 0.6f);
 			Assert.False(dialog.activeSelf);
 			Engine.Run(1f);
 			Assert.True(dialog.activeSelf);
 		}
 		finally
 		{
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Object.Destroy(loading);
-			Engine.Step();
 		}
 	}
 }

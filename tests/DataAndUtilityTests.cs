@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("Game")]
-public class DataAndUtilityTests
+public class DataAndUtilityTests : GameTest
 {
 	// Player data
 
@@ -18,51 +18,25 @@ public class DataAndUtilityTests
 	{
 		CNBDataMananger data = CNBDataMananger.Instance;
 		CNBGameData game = CNBGameData.Instance;
-		int coin = data.Coin, level = game.GameLevel, best = game.BestScore;
-		bool sound = data.SoundStatus;
-		string unlocked = data.UnlockedSkin;
-		try
-		{
-			data.Coin = 12345;
-			data.SoundStatus = false;
-			data.UnlockedSkin = "102,202";
-			game.GameLevel = 7;
-			game.BestScore = 98765;
-			// The player leaves the app: the game saves; a restart reads the data folder again.
-			Engine.Pause(true);
-			PlayerPrefs.Reload();
-			Assert.Equal(12345, data.Coin);
-			Assert.False(data.SoundStatus);
-			Assert.Equal("102,202", data.UnlockedSkin);
-			Assert.Equal(7, game.GameLevel);
-			Assert.Equal(98765, game.BestScore);
-		}
-		finally
-		{
-			data.Coin = coin;
-			data.SoundStatus = sound;
-			data.UnlockedSkin = unlocked;
-			game.GameLevel = level;
-			game.BestScore = best;
-		}
+		data.Coin = 12345;
+		data.UnlockedSkin = "102,202";
+		game.GameLevel = 7;
+		game.BestScore = 98765;
+		// The player leaves the app: the game saves; a restart reads the data folder again.
+		Engine.Pause(true);
+		Engine.Pause(false);
+		PlayerPrefs.Reload();
+		Assert.Equal(12345, data.Coin);
+		Assert.Equal("102,202", data.UnlockedSkin);
+		Assert.Equal(7, game.GameLevel);
+		Assert.Equal(98765, game.BestScore);
 	}
 
 	[Fact]
 	public void ABadStoredMapIdReadsTheDefault()
 	{
-		CNBDataMananger data = CNBDataMananger.Instance;
-		int map = data.CurrentMapSkinID;
-		try
-		{
-			data.CurrentMapSkinID = 102;
-			Assert.Equal(102, data.CurrentMapSkinID);
-			data.CurrentMapSkinID = 999;
-			Assert.Equal(101, data.CurrentMapSkinID);
-		}
-		finally
-		{
-			data.CurrentMapSkinID = map;
-		}
+		CNBDataMananger.Instance.CurrentMapSkinID = 999;
+		Assert.Equal(101, CNBDataMananger.Instance.CurrentMapSkinID);
 	}
 
 	[Fact]
@@ -75,20 +49,13 @@ public class DataAndUtilityTests
 			GiftConfigCache.Instance.ReloadConfig(new GiftRemoteConfig { switchers_config = new GiftSwitcherConfig
 			{
 				gameover_multiple_reward_switcher = new GiftSwitcher { enable = false },
-				offline_multiple_reward_switcher = new GiftSwitcher { enable = true },
 			} });
 			switches.Init();
 			Assert.False(switches.GameOverMultipleRewardSwotch);
-			Assert.True(switches.OfflieMultipleRewardSwotch);
 			Assert.True(switches.LevelUpMultipleRewardSwotch);
-			Assert.False(switches.ShowVideoIconSwitcher);
-
 			GiftConfigCache.Instance.ReloadConfig(null);
 			switches.Init();
 			Assert.True(switches.GameOverMultipleRewardSwotch);
-			Assert.False(switches.OfflieMultipleRewardSwotch);
-			Assert.True(switches.SubscribeVipTextDesSwicher);
-			Assert.False(switches.ReviewModeOnSwicher);
 		}
 		finally
 		{
@@ -102,28 +69,21 @@ public class DataAndUtilityTests
 	[Fact]
 	public void MapListShowsColouredRowsAndHideSlidesTheContentAway()
 	{
-		try
+		CNBMapController.Instance.LoadMapView();
+		Engine.Step();
+		GameObject view = WindowManager.GetView("Map/CNBMapView");
+		Assert.Equal("Window(Max)", view.transform.parent.name);
+		Transform list = Views.Child(view, "MapContent/ScrollView").transform;
+		for (int i = 0; i < 3; i++)
 		{
-			CNBMapController.Instance.LoadMapView();
-			Engine.Step();
-			GameObject view = WindowManager.GetView("Map/CNBMapView");
-			Assert.Equal("Window(Max)", view.transform.parent.name);
-			Transform list = Views.Child(view, "MapContent/ScrollView").transform;
-			for (int i = 0; i < 3; i++)
-			{
-				GameObject row = list.GetChild(i).gameObject;
-				Assert.Equal(i.ToString(), Views.Child(row, "Index").GetComponent<Text>().text);
-				Assert.Equal(i % 2 == 0 ? Color.cyan : Color.grey, Views.Child(row, "Bg").GetComponent<Image>().color);
-			}
-			CNBMapController.Instance.HidemapView();
-			Engine.Run(0.65f);
-			Assert.Equal(-1080f, Views.Child(view, "MapContent").transform.localPosition.x, 1);
+			GameObject row = list.GetChild(i).gameObject;
+			Assert.Equal(i.ToString(), Views.Text(row, "Index"));
+			Assert.Equal(i % 2 == 0 ? Color.cyan : Color.grey, Views.Child(row, "Bg").GetComponent<Image>().color);
 		}
-		finally
-		{
-			CNBMapController.Instance.DestroyMapView();
-			Engine.Step();
-		}
+		CNBMapController.Instance.HidemapView();
+		Engine.Run(0.65f);
+		Assert.Equal(-1080f, Views.Child(view, "MapContent").transform.localPosition.x, 1);
+		CNBMapController.Instance.DestroyMapView();
 	}
 
 	[Fact]

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using CNBData;
+using CNBGame;
+using CNBView;
 using UnityEngine;
 using Xunit;
 
@@ -10,9 +14,11 @@ public sealed class GameFixture
 	public GameFixture()
 	{
 		Environment.SetEnvironmentVariable("CNB_DATA_DIR", Path.Combine(Path.GetTempPath(), "cnb-tests-" + Guid.NewGuid().ToString("N")));
-		CNBData.CNBDataMananger.Instance.Coin = 250;
-		CNBData.CNBGameData.Instance.HasShowSpinGuide = true;
-		CNBData.CNBGameData.Instance.HasShowCannonGuide = true;
+		// The home and swipe guides are done, so no test meets one unless it asks.
+		CNBDataMananger.Instance.Coin = 250;
+		CNBGameData.Instance.GameGuideTimes = CNBGameDataSetting.GuideLimitTimes;
+		CNBGameData.Instance.HasShowSpinGuide = true;
+		CNBGameData.Instance.HasShowCannonGuide = true;
 		CNBScenes.Boot();
 		Engine.Run(6);
 	}
@@ -31,55 +37,122 @@ public static class Views
 		Transform t = root.transform;
 		foreach (string name in path.Split('/'))
 		{
-			Transform next = null;
-			for (int i = 0; i < t.childCount && next == null; i++)
+			int i = 0;
+			while (t.GetChild(i).name != name)
 			{
-				if (t.GetChild(i).name == name)
-				{
-					next = t.GetChild(i);
-				}
+				i++;
 			}
-			t = next;
+			t = t.GetChild(i);
 		}
 		return t.gameObject;
+	}
+
+	public static string Text(GameObject root, string path) => Child(root, path).GetComponent<UnityEngine.UI.Text>().text;
+
+	// A tap on the child at path, then the game runs on for the seconds given.
+	public static void Tap(GameObject root, string path, float seconds = 0.2f)
+	{
+		Assert.True(Engine.Click(Child(root, path)));
+		Engine.Run(seconds);
 	}
 }
 
 public static class Game
 {
+	public static CNBGameStatus Status => CNBGameController.Instance.CurGameStatus;
+
+	// The cannon model's collider object, which bricks and pickups touch.
+	public static GameObject Cart => GameUIUtils.CollectAllGameObjects(CNBGunCarriage.Instance.gameObject)["Collider"];
+
 	// Starts a round as the player does: a tap on the home view's start area.
 	public static void StartRound()
 	{
-		Assert.True(Engine.Click(Views.Child(WindowManager.GetView("HomeView/CNBHomeView"), "StartArea")));
-		Engine.Run(1.2f);
+		Views.Tap(WindowManager.GetView("HomeView/CNBHomeView"), "StartArea", 1.2f);
+	}
+
+	// A finger down fires the cannon; its first bullet hits the brick.
+	public static void Shoot(GameObject brick)
+	{
+		Engine.TouchDown(new Vector2(540, 600));
+		Engine.Run(0.3f);
+		Engine.Collide(CNBBulletLauncher.Instance.transform.GetChild(0).gameObject, brick);
+		Engine.TouchUp(new Vector2(540, 600));
+	}
+
+	// Destroys the views in UIRoot's windows, but those named in keep.
+	public static void CloseViews(params string[] keep)
+	{
+		Transform root = GameObject.Find("UIRoot").transform;
+		for (int i = 0; i < root.childCount; i++)
+		{
+			for (int j = 0; j < root.GetChild(i).childCount; j++)
+			{
+				GameObject view = root.GetChild(i).GetChild(j).gameObject;
+				if (Array.IndexOf(keep, view.name) < 0)
+				{
+					UnityEngine.Object.Destroy(view);
+				}
+			}
+		}
+		Engine.Step();
 	}
 
 	// Back to the home screen from wherever a test left the game: the round ends, every view the
 	// round opened closes, ResetGame runs and the home view opens again, as after a game over.
 	public static void BackHome()
 	{
-		CNBGame.CNBGameController controller = CNBGame.CNBGameController.Instance;
-		if (controller.CurGameStatus == CNBGame.CNBGameStatus.Gaming || controller.CurGameStatus == CNBGame.CNBGameStatus.Guide)
+		if (Status == CNBGameStatus.Gaming || Status == CNBGameStatus.Guide)
 		{
-			controller.CurGameStatus = CNBGame.CNBGameStatus.GameOver;
+			CNBGameController.Instance.CurGameStatus = CNBGameStatus.GameOver;
 		}
-		Transform root = GameObject.Find("UIRoot").transform;
-		for (int i = 0; i < root.childCount; i++)
-		{
-			Transform layer = root.GetChild(i);
-			for (int j = 0; j < layer.childCount; j++)
-			{
-				string name = layer.GetChild(j).name;
-				if (name != "CNBUserPackageView" && name != "CNBDoubleStatuView")
-				{
-					UnityEngine.Object.Destroy(layer.GetChild(j).gameObject);
-				}
-			}
-		}
-		Engine.Step();
+		CloseViews("CNBUserPackageView", "CNBDoubleStatuView");
 		Time.timeScale = 1;
-		controller.ResetGame();
+		CNBGameController.Instance.ResetGame();
+		// ResetGame puts the cart in the middle but leaves its move target where the last finger was.
+		CNBGunCarriage.Instance.MoveGunCarriage(0, true);
 		WindowManager.ShowView("HomeView/CNBHomeView");
 		Engine.Run(1f);
+	}
+}
+
+// A test of the booted game. Afterwards the player's data and the test switches are as before, the
+// game is back on the home screen, and no script error may have been recorded since the last test.
+public abstract class GameTest : IDisposable
+{
+	static readonly CNBDataMananger Data = CNBDataMananger.Instance;
+	static readonly CNBGameData Saved = CNBGameData.Instance;
+	readonly int coin = Data.Coin, diamond = Data.Diamond, games = Data.PlayGames, map = Data.CurrentMapSkinID, cannon = Data.CurrentCannonSkinID;
+	readonly int level = Saved.GameLevel, guides = Saved.GameGuideTimes, fails = Saved.CurLevelPlayGameFailTimes, power = Saved.CurPowerLevel, best = Saved.BestScore;
+	readonly bool sound = Data.SoundStatus, upgradeGuide = Saved.HasShowUpGradeGuide, spinGuide = Saved.HasShowSpinGuide, cannonGuide = Saved.HasShowCannonGuide;
+	readonly string unlocked = Data.UnlockedSkin;
+	readonly List<int> unlockedIds = new List<int>(CNBSkinManager.Instance.UnlockedSkinIdList);
+
+	public virtual void Dispose()
+	{
+		GiftVideoAds.GiftVideoAdsHelper.VideoReady = false;
+		GiftCore.Iap.IapManager.NextAnswerPaid = false;
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Data.SoundStatus = sound;
+		HQSound.setMute(!sound);
+		Data.Coin = coin;
+		Data.Diamond = diamond;
+		Data.PlayGames = games;
+		Data.CurrentMapSkinID = map;
+		Data.CurrentCannonSkinID = cannon;
+		NotificationCenter.DefaultCenter.PostNotification(null, CNBGameNotificationConst.OnCannonSkinChange);
+		Data.UnlockedSkin = unlocked;
+		CNBSkinManager.Instance.UnlockedSkinIdList = unlockedIds;
+		Saved.GameLevel = level;
+		Saved.GameGuideTimes = guides;
+		Saved.CurLevelPlayGameFailTimes = fails;
+		Saved.CurPowerLevel = power;
+		Saved.BestScore = best;
+		Saved.HasShowUpGradeGuide = upgradeGuide;
+		Saved.HasShowSpinGuide = spinGuide;
+		Saved.HasShowCannonGuide = cannonGuide;
+		Game.BackHome();
+		string[] errors = Engine.Errors.ToArray();
+		Engine.Errors.Clear();
+		Assert.Empty(errors);
 	}
 }

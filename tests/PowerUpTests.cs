@@ -6,7 +6,7 @@ using Xunit;
 using Boost = CNBData.CNBTimeLimitAdditionFunctionManager.DoubleFunctionType;
 
 [Collection("Game")]
-public class PowerUpTests
+public class PowerUpTests : GameTest
 {
 	// A pickup thrown as the launchers throw it, under its launcher.
 	static GameObject Spawn(string prefab, Component launcher)
@@ -22,54 +22,41 @@ public class PowerUpTests
 		CNBTimeLimitAdditionFunctionManager boosts = CNBTimeLimitAdditionFunctionManager.Instance;
 		Transform badges = WindowManager.GetView("CNBDoubleStatuView").transform;
 		int coins = CNBDataMananger.Instance.Coin;
-		Engine.Errors.Clear();
 		Game.StartRound();
-		try
-		{
-			// No bricks, so nothing ends the round while the boost runs out.
-			CNBBrickLauncher.Instance.StopLaunch();
-			CNBBrickLauncher.Instance.ClearScene();
-			GameObject cart = Views.Child(CNBGunCarriage.Instance.transform.GetChild(0).gameObject, "Collider");
+		// No bricks, so nothing ends the round while the boost runs out.
+		CNBBrickLauncher.Instance.StopLaunch();
+		CNBBrickLauncher.Instance.ClearScene();
 
-			GameObject tool = Spawn(CNBGameViewConst.GameTool, CNBGameToolsLauncher.Instance);
-			tool.GetComponent<CNBGameTool>().Launch(CNBSpinDataManager.SpinContentType.double_coins, 1, false);
-			Engine.Collide(tool, cart);
-			Engine.Step();
-			Assert.False(tool.activeSelf);
-			Assert.Equal(2f, boosts.AdditionFunctionValue(Boost.Coins));
-			Assert.Equal(new[] { Boost.Coins }, CNBGameData.Instance.doubleFunctionTypeList);
-			Assert.Equal(1, badges.childCount);
-			Text time = Views.Child(badges.GetChild(0).gameObject, "Time").GetComponent<Text>();
-			Assert.Equal("05:24", time.text);
+		GameObject tool = Spawn(CNBGameViewConst.GameTool, CNBGameToolsLauncher.Instance);
+		tool.GetComponent<CNBGameTool>().Launch(CNBSpinDataManager.SpinContentType.double_coins, 1, false);
+		Engine.Collide(tool, Game.Cart);
+		Engine.Step();
+		Assert.False(tool.activeSelf);
+		Assert.Equal(2f, boosts.AdditionFunctionValue(Boost.Coins));
+		Assert.Equal(new[] { Boost.Coins }, CNBGameData.Instance.doubleFunctionTypeList);
+		Assert.Equal(1, badges.childCount);
+		Text time = Views.Child(badges.GetChild(0).gameObject, "Time").GetComponent<Text>();
+		Assert.Equal("05:24", time.text);
 
-			GameObject coin = Spawn(CNBGameViewConst.CoinCollection, CNBGameCoinCollectionLauncher.Instance);
-			coin.GetComponent<CNBGameCoinCollection>().Launch(CNBGameCoinCollectionLauncher.DropType.Coin, 10, Vector2.zero, false);
-			Engine.Collide(coin, cart);
-			Assert.Equal(coins + 20, CNBDataMananger.Instance.Coin);
+		GameObject coin = Spawn(CNBGameViewConst.CoinCollection, CNBGameCoinCollectionLauncher.Instance);
+		coin.GetComponent<CNBGameCoinCollection>().Launch(CNBGameCoinCollectionLauncher.DropType.Coin, 10, Vector2.zero, false);
+		Engine.Collide(coin, Game.Cart);
+		Assert.Equal(coins + 20, CNBDataMananger.Instance.Coin);
 
-			Assert.True(Engine.Click(Views.Child(WindowManager.GetView("CNBScoreView"), "PauseWidget/PauseIcon")));
-			Engine.Run(3);
-			Assert.Equal("05:24", time.text);
-			Assert.True(Engine.Click(Views.Child(WindowManagerV2.GetView("CNBPauseView", 5), "Resume")));
-			Engine.Run(2);
-			Assert.Equal("05:22", time.text);
+		Views.Tap(WindowManager.GetView("CNBScoreView"), "PauseWidget/PauseIcon", 3);
+		Assert.Equal("05:24", time.text);
+		Views.Tap(WindowManagerV2.GetView("CNBPauseView", 5), "Resume", 2);
+		Assert.Equal("05:22", time.text);
 
-			// Fast forward ten times, then the last seconds turn red.
-			Time.timeScale = 10;
-			Engine.Run(31.75f);
-			Time.timeScale = 1;
-			Assert.Equal("00:05", time.text);
-			Assert.Equal(ColorUtil.HexToColor("#ff4f4fFF"), time.color);
-			Engine.Run(5);
-			Assert.Equal(0, badges.childCount);
-			Assert.Equal(1f, boosts.AdditionFunctionValue(Boost.Coins));
-			Assert.Empty(CNBGameData.Instance.doubleFunctionTypeList);
-			Assert.Empty(Engine.Errors);
-		}
-		finally
-		{
-			Game.BackHome();
-			CNBDataMananger.Instance.Coin = coins;
-		}
+		// Fast forward ten times, then the last seconds turn red.
+		Time.timeScale = 10;
+		Engine.Run(31.75f);
+		Time.timeScale = 1;
+		Assert.Equal("00:05", time.text);
+		Assert.Equal(ColorUtil.HexToColor("#ff4f4fFF"), time.color);
+		Engine.Run(5);
+		Assert.Equal(0, badges.childCount);
+		Assert.Equal(1f, boosts.AdditionFunctionValue(Boost.Coins));
+		Assert.Empty(CNBGameData.Instance.doubleFunctionTypeList);
 	}
 }

@@ -11,7 +11,6 @@ namespace CNBAnimation
     {
         public float outX = 0;
         public float outY = -600;
-        public float duration = 0.3f;
 
         private bool _hasInPosition;
         private Vector3 _inPosition;
@@ -35,8 +34,8 @@ namespace CNBAnimation
                 _hasInPosition = true;
             }
             DOTween.Kill(transform);
-            transform.DOLocalMoveX(_inPosition.x + x, duration).SetEase(ease).SetUpdate(true);
-            transform.DOLocalMoveY(_inPosition.y + y, duration).SetEase(ease).SetUpdate(true);
+            transform.DOLocalMoveX(_inPosition.x + x, 0.3f).SetEase(ease).SetUpdate(true);
+            transform.DOLocalMoveY(_inPosition.y + y, 0.3f).SetEase(ease).SetUpdate(true);
         }
     }
 }

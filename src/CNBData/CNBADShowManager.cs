@@ -9,10 +9,7 @@ namespace CNBData
     {
         public void CheckUpgradeAd(Action onFinish)
         {
-            if (onFinish != null)
-            {
-                onFinish();
-            }
+            onFinish();
         }
     }
 }

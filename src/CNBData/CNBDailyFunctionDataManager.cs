@@ -1,6 +1,5 @@
 namespace CNBData
 {
-    using GiftClient;
     /// <summary>
     /// Today's counters for daily tasks and the daily gift, kept in storage and reset when a new
     /// calendar day starts (by the device clock at Init, by the server clock in SetCurrentTime).
@@ -14,26 +13,14 @@ namespace CNBData
         private const string UNITY_CNB_DAILY_COMPLETE_LEVELS = "UNITY_CNB_DAILY_COMPLETE_LEVELS";
         private const string UNITY_CNB_DAILY_BLAST_BALLS = "UNITY_CNB_DAILY_BLAST_BALLS";
 
-        // 每日礼物是否无限开启
-        public bool DailyGiftUnlimited { get; private set; }
-
-        private void Awake()
-        {
-            instance = this;
-            DontDestroyOnLoad(gameObject);
-        }
-
         public void Init()
         {
             SetCurrentTime(TimeUtils.GetCurrentUTCMilliSeconds());
-            InitRemoteConfig();
         }
 
+        // Nothing reads a daily gift or task setting from the remote config.
         public void InitRemoteConfig()
         {
-            GiftRemoteConfig config = GiftConfigCache.Instance.RemoteConfig;
-            DailyGiftUnlimited = config != null && config.switchers_config != null && config.switchers_config.daily_gift_unlimited_switcher != null
-                && config.switchers_config.daily_gift_unlimited_switcher.enable;
         }
 
         // utc in milliseconds. A clock behind the stored day changes nothing.

@@ -8,19 +8,17 @@ namespace CNBData
     public class CNBOfflineDataManager : Singleton<CNBOfflineDataManager>
     {
         private const string UNITY_CNB_LEAVE_TIME = "UNITY_CNB_LEAVE_TIME";
-        public const long MaxOfflineMinutes = 120;
+        private const long MaxOfflineMinutes = 120;
 
         public int OfflineCoins { get; private set; }
 
-        // Counts the time since the game was last seen running (the last save), then restarts it.
+        // Counts the time since the game was last seen running (the last save; none on the first
+        // launch), then restarts it.
         public void Init()
         {
-            long leaveTime = CNBPrefsHelper.Instance.GetValue(UNITY_CNB_LEAVE_TIME, 0L);
-            if (leaveTime > 0)
-            {
-                long minutes = Math.Max(0, Math.Min((TimeUtils.GetCurrentUTCMilliSeconds() - leaveTime) / 60000, MaxOfflineMinutes));
-                OfflineCoins = (int)(minutes * CNBUpgradeManager.Instance.GetProperty(CNBUpgradeManager.GameUpgradeType.offline_earnings, CNBGameData.Instance.CurOfflineLevel));
-            }
+            long now = TimeUtils.GetCurrentUTCMilliSeconds();
+            long minutes = Math.Min((now - CNBPrefsHelper.Instance.GetValue(UNITY_CNB_LEAVE_TIME, now)) / 60000, MaxOfflineMinutes);
+            OfflineCoins = (int)(minutes * CNBUpgradeManager.Instance.CurProperty(CNBUpgradeManager.GameUpgradeType.offline_earnings));
             SaveLeaveTime();
         }
 

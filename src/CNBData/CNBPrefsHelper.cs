@@ -17,10 +17,6 @@ namespace CNBData
         public T GetValue<T>(string key, T defaultValue)
         {
             string text = PlayerPrefs.GetString(key, null);
-            if (string.IsNullOrEmpty(text) && typeof(T) != typeof(string))
-            {
-                return defaultValue;
-            }
             return text == null ? defaultValue : (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
         }
 

@@ -23,29 +23,22 @@ namespace CNBData
         public Action<DoubleFunctionType, long> OnAdditionFunctionRemainTimeChange;
         public Action<DoubleFunctionType> OnAdditionFunctionFinish;
 
-        private Dictionary<DoubleFunctionType, float> _remainTime = new Dictionary<DoubleFunctionType, float>();
+        // Remaining seconds, by DoubleFunctionType.
+        private float[] _remainTime = new float[3];
         private bool _isCountDown;
-
-        private void Awake()
-        {
-            instance = this;
-            DontDestroyOnLoad(gameObject);
-        }
 
         public void Init()
         {
             foreach (DoubleFunctionType type in Enum.GetValues(typeof(DoubleFunctionType)))
             {
-                _remainTime[type] = CNBPrefsHelper.Instance.GetValue(UNITY_CNB_ADDITION_FUNCTION_TIME + type, 0f);
-                SetRunning(type, _remainTime[type] > 0);
+                _remainTime[(int)type] = CNBPrefsHelper.Instance.GetValue(UNITY_CNB_ADDITION_FUNCTION_TIME + type, 0f);
+                SetRunning(type, _remainTime[(int)type] > 0);
             }
         }
 
         public long GetRemainTime(DoubleFunctionType type)
         {
-            float remain;
-            _remainTime.TryGetValue(type, out remain);
-            return (long)Math.Ceiling(remain);
+            return (long)Math.Ceiling(_remainTime[(int)type]);
         }
 
         // 2 while the boost has time left, else 1.
@@ -54,18 +47,11 @@ namespace CNBData
             return GetRemainTime(type) > 0 ? 2f : 1f;
         }
 
-        // time is in hours; startNow starts the countdown (the game is Gaming).
+        // time is in hours. startNow (Gaming) needs nothing: the countdown already runs then.
         public void AddAdditionFunctionTime(DoubleFunctionType type, float time, bool startNow)
         {
-            float remain;
-            _remainTime.TryGetValue(type, out remain);
-            bool isNew = remain <= 0;
-            _remainTime[type] = remain + time * 3600f;
-            CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_ADDITION_FUNCTION_TIME + type, _remainTime[type]);
-            if (startNow)
-            {
-                _isCountDown = true;
-            }
+            bool isNew = GetRemainTime(type) == 0;
+            SaveRemainTime(type, _remainTime[(int)type] + time * 3600f);
             if (isNew)
             {
                 SetRunning(type, true);
@@ -80,15 +66,17 @@ namespace CNBData
         public void StartAllAdditionFunctionCountDown()
         {
             _isCountDown = true;
-            foreach (var item in _remainTime)
-            {
-                SetRunning(item.Key, item.Value > 0);
-            }
         }
 
         public void StopAllAdditionFunctionCountDown()
         {
             _isCountDown = false;
+        }
+
+        private void SaveRemainTime(DoubleFunctionType type, float remain)
+        {
+            _remainTime[(int)type] = remain;
+            CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_ADDITION_FUNCTION_TIME + type, remain);
         }
 
         private void SetRunning(DoubleFunctionType type, bool running)
@@ -110,17 +98,17 @@ namespace CNBData
             foreach (DoubleFunctionType type in Enum.GetValues(typeof(DoubleFunctionType)))
             {
                 long lastSecond = GetRemainTime(type);
-                if (lastSecond <= 0)
+                if (lastSecond == 0)
                 {
                     continue;
                 }
-                _remainTime[type] = Math.Max(0f, _remainTime[type] - Time.deltaTime);
+                _remainTime[(int)type] = Math.Max(0f, _remainTime[(int)type] - Time.deltaTime);
                 long second = GetRemainTime(type);
                 if (second == lastSecond)
                 {
                     continue;
                 }
-                CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_ADDITION_FUNCTION_TIME + type, _remainTime[type]);
+                SaveRemainTime(type, _remainTime[(int)type]);
                 if (second > 0)
                 {
                     OnAdditionFunctionRemainTimeChange?.Invoke(type, second);

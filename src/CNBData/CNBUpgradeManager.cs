@@ -3,8 +3,9 @@ namespace CNBData
     using System;
     using System.Collections.Generic;
     /// <summary>
-    /// Upgrade property per level, from CSVTable/CNBUpgradeConfig: a Level column, one column
-    /// per GameUpgradeType name holding that level's property value, and the Price of that level.
+    /// Upgrade property per level, from CSVTable/CNBUpgradeConfig: one row per level from 1, with
+    /// a column per GameUpgradeType name holding that level's property value, and the Price of
+    /// that level. A level past the end of the table uses the last row.
     /// </summary>
     public class CNBUpgradeManager : Singleton<CNBUpgradeManager>
     {
@@ -16,65 +17,57 @@ namespace CNBData
             offline_earnings
         }
 
-        private Dictionary<GameUpgradeType, Dictionary<int, float>> _propertyDic;
-        private Dictionary<int, int> _priceDic;
+        private List<Dictionary<string, float>> _levels;
 
         public void Init()
         {
-            _propertyDic = new Dictionary<GameUpgradeType, Dictionary<int, float>>();
-            _priceDic = new Dictionary<int, int>();
+            _levels = new List<Dictionary<string, float>>();
             var asset = new CSVLoader().LoadCSV("CSVTable/" + CNBDivideGroupManager.Instance.AdjustResourcePath("CNBUpgradeConfig"));
             foreach (var record in asset.Records)
             {
-                int level = Convert.ToInt32(record.GetField("Level"));
-                _priceDic[level] = Convert.ToInt32(record.GetField("Price"));
+                var row = new Dictionary<string, float>();
                 foreach (var head in asset.Headers)
                 {
-                    GameUpgradeType type;
-                    if (Enum.TryParse(head, out type))
-                    {
-                        if (!_propertyDic.ContainsKey(type))
-                        {
-                            _propertyDic[type] = new Dictionary<int, float>();
-                        }
-                        _propertyDic[type][level] = float.Parse(record.GetField(head));
-                    }
+                    row[head] = float.Parse(record.GetField(head));
                 }
+                _levels.Add(row);
             }
         }
 
-        // A level past the end of the table keeps the last listed level's value.
-        public float GetProperty(GameUpgradeType type, int level)
+        private Dictionary<string, float> Row(int level)
         {
-            Dictionary<int, float> levels = _propertyDic[type];
-            while (level > 1 && !levels.ContainsKey(level))
-            {
-                level--;
-            }
-            return levels[level];
+            return _levels[Math.Min(level, _levels.Count) - 1];
         }
 
-        // The price of the type's next level; past the end of the table, the last listed price.
-        public int NextPrice(GameUpgradeType type)
+        private static int Level(GameUpgradeType type)
         {
             CNBGameData data = CNBGameData.Instance;
-            int level = type == GameUpgradeType.fire_speed ? data.CurSpeedLevel : type == GameUpgradeType.fire_power ? data.CurPowerLevel : type == GameUpgradeType.coins ? data.CurCoinLevel : data.CurOfflineLevel;
-            return _priceDic[Math.Min(level + 1, _priceDic.Count)];
+            return type == GameUpgradeType.fire_speed ? data.CurSpeedLevel : type == GameUpgradeType.fire_power ? data.CurPowerLevel : type == GameUpgradeType.coins ? data.CurCoinLevel : data.CurOfflineLevel;
+        }
+
+        public float CurProperty(GameUpgradeType type)
+        {
+            return Row(Level(type))[type.ToString()];
+        }
+
+        public int NextPrice(GameUpgradeType type)
+        {
+            return (int)Row(Level(type) + 1)["Price"];
         }
 
         public float CurSpeedProperty()
         {
-            return GetProperty(GameUpgradeType.fire_speed, CNBGameData.Instance.CurSpeedLevel);
+            return CurProperty(GameUpgradeType.fire_speed);
         }
 
         public float CurPowerProperty()
         {
-            return GetProperty(GameUpgradeType.fire_power, CNBGameData.Instance.CurPowerLevel);
+            return CurProperty(GameUpgradeType.fire_power);
         }
 
         public float CurCoinProperty()
         {
-            return GetProperty(GameUpgradeType.coins, CNBGameData.Instance.CurCoinLevel);
+            return CurProperty(GameUpgradeType.coins);
         }
     }
 }

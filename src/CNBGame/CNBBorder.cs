@@ -17,9 +17,6 @@ namespace CNBGame
 
     public enum CNBBorderType
     {
-        Bottom,
-        Top,
-        Left,
-        Right
+        Bottom
     }
 }

@@ -12,13 +12,8 @@ namespace CNBGame
     {
         public void LaunchBulletHitBrickEffect(Vector2 bulletAnchoredPos, Vector2 brickAnchoredPos, CNBBrick.CNBBrickSize size, Color brickColor)
         {
-            // The splash sits on the brick's edge, on the line from its centre to the bullet.
-            Vector2 direction = bulletAnchoredPos - brickAnchoredPos;
-            float length = Mathf.Sqrt(direction.x * direction.x + direction.y * direction.y);
-            float radius = CNBGameDataSetting.BrickSizeList[(int)size] / 2f;
-            Vector2 position = length > radius ? brickAnchoredPos + direction * (radius / length) : bulletAnchoredPos;
-
-            GameObject effect = TrashMan.spawn(CNBGameViewConst.BulletHitEffect, position, default(Quaternion));
+            // A bullet meets the brick at its edge, so the splash goes where the bullet is.
+            GameObject effect = TrashMan.spawn(CNBGameViewConst.BulletHitEffect, bulletAnchoredPos, default(Quaternion));
             effect.transform.SetParent(transform, false);
             effect.transform.localScale = Vector3.one * 0.5f;
             Image image = effect.GetComponent<Image>();

@@ -10,12 +10,10 @@ namespace CNBGame
     public class CNBBulletLauncher : MonoSingleton<CNBBulletLauncher>
     {
         // Muzzle height above the cart's origin.
-        [SerializeField]
-        private float muzzleY = 94f;
+        private const float MuzzleY = 94f;
 
         // Half the gap between the two lines used from BulletLaunchSplitLinesFireSpeed on.
-        [SerializeField]
-        private float lineOffset = 12f;
+        private const float LineOffset = 12f;
 
         private bool _fingerDown;
 
@@ -110,9 +108,9 @@ namespace CNBGame
             {
                 // From the split speed on, shots alternate between a left and a right line.
                 _line = 1 - _line;
-                x += (_line * 2 - 1) * lineOffset;
+                x += (_line * 2 - 1) * LineOffset;
             }
-            GameObject bullet = TrashMan.spawn(CNBGameViewConst.Bullet, new Vector3(x, cart.y - origin.y + muzzleY, 0f), default(Quaternion));
+            GameObject bullet = TrashMan.spawn(CNBGameViewConst.Bullet, new Vector3(x, cart.y - origin.y + MuzzleY, 0f), default(Quaternion));
             bullet.transform.SetParent(transform, false);
             bullet.GetComponent<CNBBullet>().Launch(_bulletSprite);
         }

@@ -48,19 +48,19 @@ namespace CNBGame
                 int side = UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1;
                 if (coins > 0)
                 {
-                    Spawn(CNBGameViewConst.CoinCollection, DropType.Coin, coins, position, side, hasMagnet);
+                    Spawn(DropType.Coin, coins, position, side, hasMagnet);
                 }
                 foreach (float gem in gems)
                 {
                     side = -side;
-                    Spawn(CNBGameViewConst.Gem, DropType.Gem, Mathf.CeilToInt(gem), position, side, hasMagnet);
+                    Spawn(DropType.Gem, Mathf.CeilToInt(gem), position, side, hasMagnet);
                 }
             });
         }
 
-        private void Spawn(string prefabName, DropType type, int value, Vector3 position, int side, bool hasMagnet)
+        private void Spawn(DropType type, int value, Vector3 position, int side, bool hasMagnet)
         {
-            GameObject pickup = TrashMan.spawn(prefabName, position, default(Quaternion));
+            GameObject pickup = TrashMan.spawn(CNBGameViewConst.CoinCollection, position, default(Quaternion));
             pickup.transform.SetParent(transform, false);
             Vector2 speed = CNBGameDataSetting.CoinCollectionInitialLaunchSpeed;
             pickup.GetComponent<CNBGameCoinCollection>().Launch(type, value, new Vector2(side * speed.x * UnityEngine.Random.Range(0.5f, 1f), speed.y), hasMagnet);

@@ -14,6 +14,5 @@ namespace CNBGame
         public const string Bullet = "Bullet";
         public const string BulletHitEffect = "BulletHitEffect";
         public const string CoinCollection = "CoinCollection";
-        public const string Gem = "Gem";
     }
 }

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using UnityEngine;
 
 namespace CNBGameGunCarriage
@@ -9,71 +8,40 @@ namespace CNBGameGunCarriage
     /// </summary>
     public class CNBGunCarriageWheelContainer : MonoBehaviour
     {
-        [SerializeField]
-        private float wheelRadius = 20f;
+        private const float WheelRadius = 20f;
 
         private float _angle;
 
         /// <summary>
-        /// Centres the wheels as a group under the cart, keeping their spacing, and sets them
-        /// upright.
+        /// A new skin starts with its wheels upright.
         /// </summary>
         public void AdjustPosition()
         {
-            int count = transform.childCount;
-            if (count == 0)
-            {
-                return;
-            }
-            float minX = transform.GetChild(0).localPosition.x;
-            float maxX = minX;
-            for (int i = 1; i < count; i++)
-            {
-                float x = transform.GetChild(i).localPosition.x;
-                minX = Mathf.Min(minX, x);
-                maxX = Mathf.Max(maxX, x);
-            }
-            float offset = (minX + maxX) / 2f;
-            for (int i = 0; i < count; i++)
-            {
-                Transform wheel = transform.GetChild(i);
-                Vector3 position = wheel.localPosition;
-                wheel.localPosition = new Vector3(position.x - offset, position.y, position.z);
-            }
             ResetWheelRotation();
         }
 
         /// <summary>
         /// Rolling without slipping: a move of deltaDistance turns each wheel by
-        /// deltaDistance / wheelRadius radians, clockwise when the cart moves right.
+        /// deltaDistance / WheelRadius radians, clockwise when the cart moves right. Every caller
+        /// moves the cart a frame at a time, so needSmooth is never set.
         /// </summary>
         public void Move(float deltaDistance, bool needSmooth)
         {
-            _angle = (_angle - deltaDistance / wheelRadius * 180f / Mathf.PI) % 360f;
-            Rotate(needSmooth);
+            _angle = (_angle - deltaDistance / WheelRadius * 180f / Mathf.PI) % 360f;
+            Rotate();
         }
 
         public void ResetWheelRotation()
         {
             _angle = 0;
-            Rotate(false);
+            Rotate();
         }
 
-        private void Rotate(bool needSmooth)
+        private void Rotate()
         {
-            Vector3 angles = new Vector3(0f, 0f, _angle);
             for (int i = 0; i < transform.childCount; i++)
             {
-                Transform wheel = transform.GetChild(i);
-                if (needSmooth)
-                {
-                    wheel.DOLocalRotate(angles, 0.1f);
-                }
-                else
-                {
-                    DOTween.Kill(wheel);
-                    wheel.localEulerAngles = angles;
-                }
+                transform.GetChild(i).localEulerAngles = new Vector3(0f, 0f, _angle);
             }
         }
     }

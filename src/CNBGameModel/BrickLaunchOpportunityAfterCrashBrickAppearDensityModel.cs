@@ -11,7 +11,6 @@ namespace CNBGameModel
         public float S3_Density;
         public float S4_Density;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static Dictionary<int, BrickLaunchOpportunityAfterCrashBrickAppearDensityModel> GetBrickLaunchOpportunityAfterCrashBrickAppearDensityConfig(string path)
         {
             Dictionary<int, BrickLaunchOpportunityAfterCrashBrickAppearDensityModel> all = new Dictionary<int, BrickLaunchOpportunityAfterCrashBrickAppearDensityModel>();

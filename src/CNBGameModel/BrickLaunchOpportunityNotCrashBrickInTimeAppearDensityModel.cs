@@ -8,7 +8,6 @@ namespace CNBGameModel
         public int SmallBrickCount;
         public float Density;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static Dictionary<int, BrickLaunchOpportunityNotCrashBrickInTimeAppearDensityModel> GetBrickLaunchOpportunityNotCrashBrickInTimeAppearDensityConfig(string path)
         {
             Dictionary<int, BrickLaunchOpportunityNotCrashBrickInTimeAppearDensityModel> all = new Dictionary<int, BrickLaunchOpportunityNotCrashBrickInTimeAppearDensityModel>();

@@ -15,7 +15,6 @@ namespace CNBGameModel
         public int DropCoinType6;
         public int DropCoinType7;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static List<CNBBrickSplitDropCoinStageDensityModel> GetBrickSplitDropCoinStageDensityConfig(string path)
         {
             List<CNBBrickSplitDropCoinStageDensityModel> all = new List<CNBBrickSplitDropCoinStageDensityModel>();

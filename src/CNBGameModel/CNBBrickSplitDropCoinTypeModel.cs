@@ -13,7 +13,6 @@ namespace CNBGameModel
         public float DropCountMaxBase;
         public float DropCountMaxMagnification;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static Dictionary<int, CNBBrickSplitDropCoinTypeModel> GetBrickSplitDropCoinTypeConfig(string path)
         {
             Dictionary<int, CNBBrickSplitDropCoinTypeModel> all = new Dictionary<int, CNBBrickSplitDropCoinTypeModel>();

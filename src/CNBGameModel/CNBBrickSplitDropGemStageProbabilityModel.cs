@@ -12,7 +12,6 @@ namespace CNBGameModel
         public float DropGemType3;
         public float DropGemType4;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static List<CNBBrickSplitDropGemStageProbabilityModel> GetBrickSplitDropGemStageProbabilityConfig(string path)
         {
             List<CNBBrickSplitDropGemStageProbabilityModel> all = new List<CNBBrickSplitDropGemStageProbabilityModel>();

@@ -11,7 +11,6 @@ namespace CNBGameModel
         public float BrickLaunchWaitForSecondsForLastBrickCrash;
         public float DegreeOfDifficulty;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static List<CNBCurFailTimesLevelDifficultyDynamicChangeModel> GetCurFailTimesLevelDifficultyDynamicChangeConfig(string path)
         {
             List<CNBCurFailTimesLevelDifficultyDynamicChangeModel> all = new List<CNBCurFailTimesLevelDifficultyDynamicChangeModel>();

@@ -13,7 +13,6 @@ namespace CNBGameModel
         public List<float> FailLevelUpVideoMultiple;
         public List<float> FailLevelUpDiamondMultiple;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static List<CNBGameResultRewardMultipleTypeModel> GetGameResultRewardMultipleTypeConfig(string path)
         {
             List<CNBGameResultRewardMultipleTypeModel> all = new List<CNBGameResultRewardMultipleTypeModel>();

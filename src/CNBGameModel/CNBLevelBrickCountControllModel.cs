@@ -11,7 +11,6 @@ namespace CNBGameModel
         public int LargeBricksCount;
         public int VeryLargeBricksCount;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static Dictionary<int, CNBLevelBrickCountControllModel> GetLevelBrickCountControllModels(string path)
         {
             Dictionary<int, CNBLevelBrickCountControllModel> all = new Dictionary<int, CNBLevelBrickCountControllModel>();

@@ -10,7 +10,6 @@ namespace CNBGameModel
         public float Speed;
         public int InitialLine;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static Dictionary<int, CNBPopodinoModeBrickArrangeModel> GetCNBPopodinoModeBrickArrangeModelConfig(string path)
         {
             Dictionary<int, CNBPopodinoModeBrickArrangeModel> all = new Dictionary<int, CNBPopodinoModeBrickArrangeModel>();

@@ -16,7 +16,6 @@ namespace CNBGameModel
         public float S4_P2;
         public float LevelParameter;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static Dictionary<int, CNBSingleBrickScoreLevelParameterModel> GetSingleBrickScoreLevelParameterConfig(string path)
         {
             Dictionary<int, CNBSingleBrickScoreLevelParameterModel> all = new Dictionary<int, CNBSingleBrickScoreLevelParameterModel>();

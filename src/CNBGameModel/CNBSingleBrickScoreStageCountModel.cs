@@ -9,7 +9,6 @@ namespace CNBGameModel
         public float StartPercent;
         public float EndPercent;
 
-        // Loads "CSVTable/" + path, one model per row; the headers are the field names.
         public static List<CNBSingleBrickScoreStageCountModel> GetSingleBrickScoreStageCountConfig(string path)
         {
             List<CNBSingleBrickScoreStageCountModel> all = new List<CNBSingleBrickScoreStageCountModel>();

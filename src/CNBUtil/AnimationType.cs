@@ -2,7 +2,6 @@ namespace CNBUtil
 {
     public enum AnimationType
     {
-        coin,
-        diamond
+        coin
     }
 }

@@ -13,8 +13,8 @@ namespace CNBUtil
         private const float Interval = 0.05f;
 
         /// <summary>
-        /// Bursts coin (or diamond) icons around origin, flies them one after another into
-        /// target, then calls onComplete. Runs on unscaled time.
+        /// Bursts coin icons around origin, flies them one after another into target, then calls
+        /// onComplete. Runs on unscaled time.
         /// </summary>
         public static void BlastParticleEffect(Transform origin, Transform target, Action onComplete, AnimationType type)
         {
@@ -32,10 +32,7 @@ namespace CNBUtil
                     .Insert(at, icon.transform.DOLocalMoveY(to.y, FlyTime).SetEase(Ease.InQuart))
                     .InsertCallback(at + FlyTime, () => UnityEngine.Object.Destroy(icon));
             }
-            blast.AppendCallback(() =>
-            {
-                if (onComplete != null) onComplete();
-            });
+            blast.AppendCallback(() => onComplete());
         }
     }
 }

@@ -6,24 +6,8 @@ namespace CNBView
     public class CNBBackgroundConditionModel : CNBSkinConditionModel
     {
         // 结算界面两侧阴影颜色 #RRGGBB[AA]
-        public string ShadowColor = "#00000000";
+        public string ShadowColor;
         // 黑色背景上分数用白色
         public bool IsBlack;
-
-        public override void SetField(string head, string value)
-        {
-            if (head == "ShadowColor")
-            {
-                ShadowColor = value;
-            }
-            else if (head == "IsBlack")
-            {
-                IsBlack = value == "1";
-            }
-            else
-            {
-                base.SetField(head, value);
-            }
-        }
     }
 }

@@ -25,17 +25,15 @@ namespace CNBView
         private void Start()
         {
             CNBDataMananger data = CNBDataMananger.Instance;
+            CNBSubscribeVIPManager vip = CNBSubscribeVIPManager.Instance;
             bool freeVideo = CNBGlobalFunctionSwitchManager.Instance.ReliveNoAdsSwitcher;
             diamondCost.text = data.continueDiamondCost.ToString();
             diamondBtn.interactable = data.Diamond >= data.continueDiamondCost;
             videoBtn.interactable = freeVideo || GiftVideoAdsHelper.Instance.IsVideoReady("global");
+            vipBtn.gameObject.SetActive(vip.IsSubscribing && vip.vipDailyRevivalTimes > 0);
 
             diamondBtn.onClick.AddListener(() =>
             {
-                if (data.Diamond < data.continueDiamondCost)
-                {
-                    return;
-                }
                 data.Diamond -= data.continueDiamondCost;
                 Revive();
             });
@@ -53,7 +51,7 @@ namespace CNBView
             });
             vipBtn.onClick.AddListener(() =>
             {
-                CNBSubscribeVIPManager.Instance.UseVipRevival();
+                vip.UseVipRevival();
                 Revive();
             });
             noThanks.onClick.AddListener(() =>
@@ -68,7 +66,6 @@ namespace CNBView
         /// </summary>
         public void SetViewUI(int revivalTimes)
         {
-            vipBtn.gameObject.SetActive(CNBSubscribeVIPManager.Instance.vipDailyRevivalTimes > 0);
             vipTimes.text = string.Format("{0}/{1}", CNBSubscribeVIPManager.Instance.vipEachGameRevivalTimes - revivalTimes, CNBSubscribeVIPManager.Instance.vipEachGameRevivalTimes);
         }
 

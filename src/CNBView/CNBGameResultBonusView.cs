@@ -17,11 +17,8 @@ namespace CNBView
     {
         public enum BonusFromType
         {
-            LevelUp,
-            GameOver
+            LevelUp
         }
-
-        private const string ViewName = "CNBGameResultBonusView";
 
         public Action AfterEnter;
         public Action<bool, Vector2> AfterQuit;
@@ -36,8 +33,7 @@ namespace CNBView
 
         private BonusFromType _from;
         private Vector2 _multiple;
-        private Vector2 _collections = Vector2.zero;
-        private bool _collected;
+        private Vector2 _collections;
 
         public void SetBonusFrom(BonusFromType from)
         {
@@ -79,7 +75,7 @@ namespace CNBView
             });
             diamondBtn.onClick.AddListener(() =>
             {
-                if (_collected || data.Diamond < data.bonusDiamondCost)
+                if (data.Diamond < data.bonusDiamondCost)
                 {
                     return;
                 }
@@ -95,11 +91,6 @@ namespace CNBView
 
         private void Collect(float multiple)
         {
-            if (_collected)
-            {
-                return;
-            }
-            _collected = true;
             int coins = CNBGameController.Instance.CurCoin;
             int extra = Mathf.RoundToInt(coins * (multiple - 1));
             CNBDataMananger.Instance.Coin += extra;
@@ -109,11 +100,6 @@ namespace CNBView
             noThanks.gameObject.SetActive(false);
             _collections = new Vector2(extra, 0);
             if (AfterQuit != null) AfterQuit(true, _collections);
-        }
-
-        protected override void DestroyAction()
-        {
-            WindowManager.CloseView(ViewName);
         }
     }
 }

@@ -10,16 +10,10 @@ namespace CNBView
     {
         [SerializeField] private Transform hand;
 
-        private bool _playing;
-
+        // Called once, when the level-up view has waited 5 s for a tap.
         public void StartAinm()
         {
             gameObject.SetActive(true);
-            if (_playing)
-            {
-                return;
-            }
-            _playing = true;
             hand.DOLocalMoveX(hand.localPosition.x + 80f, 0.6f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
         }
 

@@ -1,7 +1,6 @@
 using CNBData;
 using CNBRoot;
 using CNBWindow;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,19 +27,10 @@ namespace CNBView
             });
         }
 
-        /// <summary>
-        /// playAnim plays the badge change, e.g. after a spin has ended.
-        /// </summary>
+        // Only the home view calls it, with playAnim false (no animation).
         public void CheckSpinShow(bool playAnim)
         {
-            bool ready = CNBSpinDataManager.Instance.SpinIsReady();
-            spinReady.SetActive(ready);
-            if (playAnim)
-            {
-                spin.transform.localScale = Vector3.one;
-                DOTween.Sequence().Append(spin.transform.DOScale(CNBGame.CNBGameDataSetting.BigScale, 0.11f))
-                    .Append(spin.transform.DOScale(1, 0.11f)).SetUpdate(true);
-            }
+            spinReady.SetActive(CNBSpinDataManager.Instance.SpinIsReady());
         }
     }
 }

@@ -22,7 +22,6 @@ namespace CNBView
     {
         private readonly Queue<WindowType> _queue = new Queue<WindowType>();
         private GameObject _current;
-        private bool _opening;
 
         public void EnQueue(WindowType type)
         {
@@ -31,13 +30,14 @@ namespace CNBView
 
         public void OpenViewInQueue()
         {
-            _opening = true;
             OpenNext();
         }
 
+        // The guides and the offline bonus tell nobody when they close, so the queue watches for
+        // the open view to go.
         private void Update()
         {
-            if (_opening && _current == null)
+            if (_current == null)
             {
                 OpenNext();
             }
@@ -50,7 +50,6 @@ namespace CNBView
                 if (_queue.Count == 0 || !WindowManager.GetView("HomeView/CNBHomeView"))
                 {
                     _queue.Clear();
-                    _opening = false;
                     return;
                 }
                 _current = Open(_queue.Dequeue());

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace CNBView
 {
     /// <summary>
     /// One row of a skin table (maps 1xx, cannons 2xx, bullets 3xx). Type says how the skin is
-    /// unlocked: 1 owned from the start, 2 bought for UnlockNumber diamonds, 3-9 a player
-    /// statistic reaching UnlockNumber (see CNBSkinManager), 10 special (the VIP cannon).
+    /// unlocked: 1 owned from the start, 3-9 a player statistic reaching UnlockNumber (see
+    /// CNBSkinManager), 10 special (the VIP cannon).
     /// </summary>
     public class CNBSkinConditionModel
     {
@@ -21,30 +22,10 @@ namespace CNBView
         public int Coins;
         // 商店中的顺序，从1开始
         public int Order;
-        public bool ShowInStore;
 
         /// <summary>
-        /// Sets the field named by a CSV header; unknown headers are ignored.
-        /// </summary>
-        public virtual void SetField(string head, string value)
-        {
-            switch (head)
-            {
-                case "ID": ID = Convert.ToInt32(value); break;
-                case "Name": Name = value; break;
-                case "Description": Description = value; break;
-                case "Type": Type = Convert.ToInt32(value); break;
-                case "UnlockNumber": UnlockNumber = Convert.ToInt32(value); break;
-                case "FireSpeed": FireSpeed = Convert.ToInt32(value); break;
-                case "FirePower": FirePower = Convert.ToInt32(value); break;
-                case "Coins": Coins = Convert.ToInt32(value); break;
-                case "Order": Order = Convert.ToInt32(value); break;
-                case "ShowInStore": ShowInStore = value == "1"; break;
-            }
-        }
-
-        /// <summary>
-        /// Loads "CSVTable/" + path, one model per row, keyed by ID.
+        /// Loads "CSVTable/" + path, one model per row, keyed by ID; a header names a field
+        /// (a bool is "1" or "0"), other headers are ignored.
         /// </summary>
         public static Dictionary<int, T> GetSkinConfig<T>(string path) where T : CNBSkinConditionModel, new()
         {
@@ -55,7 +36,12 @@ namespace CNBView
                 T config = new T();
                 foreach (var head in asset.Headers)
                 {
-                    config.SetField(head, record.GetField(head));
+                    FieldInfo field = typeof(T).GetField(head);
+                    string value = record.GetField(head);
+                    if (field != null)
+                    {
+                        field.SetValue(config, field.FieldType == typeof(bool) ? value == "1" : Convert.ChangeType(value, field.FieldType));
+                    }
                 }
                 all[config.ID] = config;
             }

@@ -19,20 +19,16 @@ namespace CNBView
         public Dictionary<int, CNBBackgroundConditionModel> MapConditionDic = new Dictionary<int, CNBBackgroundConditionModel>();
         public Dictionary<int, CNBSkinConditionModel> CannonConditionDic = new Dictionary<int, CNBSkinConditionModel>();
         public Dictionary<int, CNBSkinConditionModel> BulletConditionDic = new Dictionary<int, CNBSkinConditionModel>();
-        // 商店中展示的炮台，按Order排序
+        // 商店中的炮台，按Order排序
         public List<int> CannonShowInStoreList = new List<int>();
         public List<int> UnlockedSkinIdList = new List<int>();
-
-        public CNBSkinManager()
-        {
-        }
 
         public void Init()
         {
             MapConditionDic = CNBSkinConditionModel.GetSkinConfig<CNBBackgroundConditionModel>("Skin/CNBMapSkinConfig");
             CannonConditionDic = CNBSkinConditionModel.GetSkinConfig<CNBSkinConditionModel>("Skin/CNBCannonSkinConfig");
             BulletConditionDic = CNBSkinConditionModel.GetSkinConfig<CNBSkinConditionModel>("Skin/CNBBulletSkinConfig");
-            CannonShowInStoreList = CannonConditionDic.Values.Where(c => c.ShowInStore).OrderBy(c => c.Order).Select(c => c.ID).ToList();
+            CannonShowInStoreList = CannonConditionDic.Values.OrderBy(c => c.Order).Select(c => c.ID).ToList();
 
             UnlockedSkinIdList = CNBDataMananger.Instance.UnlockedSkin
                 .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();

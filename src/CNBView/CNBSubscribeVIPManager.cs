@@ -3,77 +3,46 @@ using CNBData;
 using CNBRoot;
 using GiftClient;
 using GiftCore.Iap;
-using LitJson;
 
 namespace CNBView
 {
     /// <summary>
     /// Weekly, monthly and yearly VIP subscription. A subscriber has no ads, may use the VIP
     /// cannon and gets extra revivals per game and per day. The end of the subscription is stored
-    /// in server time (Unix seconds).
+    /// in server time (Unix milliseconds).
     /// </summary>
     public class CNBSubscribeVIPManager : Singleton<CNBSubscribeVIPManager>
     {
         private const string UNITY_CNB_VIP_EXPIRE_TIME = "UNITY_CNB_VIP_EXPIRE_TIME";
         private const string UNITY_CNB_VIP_REVIVAL_DAY = "UNITY_CNB_VIP_REVIVAL_DAY";
         private const string UNITY_CNB_VIP_REVIVAL_TIMES = "UNITY_CNB_VIP_REVIVAL_TIMES";
+        private const int VipDailyMaxRevivalTimes = 3;
 
         public int VipCannonID = 200;
         public int vipEachGameRevivalTimes = 2;
-        private int _vipDailyMaxRevivalTimes = 3;
-        // 服务器时间与本机时间之差，秒
+        // 服务器时间与本机时间之差，毫秒
         private long _serverOffset;
 
-        public CNBSubscribeVIPManager()
-        {
-        }
-
-        /// <summary>
-        /// Reads an optional "vip_config" section of misc_config
-        /// ({cannon_id, daily_revival_times, each_game_revival_times}); the defaults stand
-        /// without it.
-        /// </summary>
+        // The remote config has no VIP section, so the values above stand.
         public void InitRemoteConfig()
         {
-            GiftRemoteConfig config = GiftConfigCache.Instance.RemoteConfig;
-            if (config == null || config.misc_config == null)
-            {
-                return;
-            }
-            JsonData misc = JsonMapper.ToObject(JsonMapper.ToJson(config.misc_config));
-            if (!misc.IsObject || !misc.Keys.Contains("vip_config") || !misc["vip_config"].IsObject)
-            {
-                return;
-            }
-            JsonData vip = misc["vip_config"];
-            VipCannonID = ReadInt(vip, "cannon_id", VipCannonID);
-            _vipDailyMaxRevivalTimes = ReadInt(vip, "daily_revival_times", _vipDailyMaxRevivalTimes);
-            vipEachGameRevivalTimes = ReadInt(vip, "each_game_revival_times", vipEachGameRevivalTimes);
         }
 
-        private static int ReadInt(JsonData data, string key, int defaultValue)
-        {
-            return data.Keys.Contains(key) && data[key].IsInt ? (int)data[key] : defaultValue;
-        }
-
-        /// <summary>
-        /// The server's UTC time, in seconds or milliseconds.
-        /// </summary>
+        // utc in milliseconds.
         public void SetCurrentTime(long utc)
         {
-            long seconds = utc > 100000000000L ? utc / 1000 : utc;
-            _serverOffset = seconds - TimeUtils.GetCurrentUTCMilliSeconds() / 1000;
+            _serverOffset = utc - TimeUtils.GetCurrentUTCMilliSeconds();
         }
 
         private long Now
         {
-            get { return TimeUtils.GetCurrentUTCMilliSeconds() / 1000 + _serverOffset; }
+            get { return TimeUtils.GetCurrentUTCMilliSeconds() + _serverOffset; }
         }
 
         private long ExpireTime
         {
-            get { return long.Parse(CNBPrefsHelper.Instance.GetValue(UNITY_CNB_VIP_EXPIRE_TIME, "0")); }
-            set { CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_VIP_EXPIRE_TIME, value.ToString()); }
+            get { return CNBPrefsHelper.Instance.GetValue(UNITY_CNB_VIP_EXPIRE_TIME, 0L); }
+            set { CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_VIP_EXPIRE_TIME, value); }
         }
 
         public bool IsSubscribing
@@ -81,19 +50,17 @@ namespace CNBView
             get { return ExpireTime > Now; }
         }
 
-        /// <summary>
-        /// VIP revivals left today.
-        /// </summary>
+        // VIP revivals left today.
         public int vipDailyRevivalTimes
         {
-            get { return Math.Max(0, _vipDailyMaxRevivalTimes - UsedRevivalTimesToday); }
+            get { return Math.Max(0, VipDailyMaxRevivalTimes - UsedRevivalTimesToday); }
         }
 
         private int UsedRevivalTimesToday
         {
             get
             {
-                bool today = CNBPrefsHelper.Instance.GetValue(UNITY_CNB_VIP_REVIVAL_DAY, 0) == (int)(Now / 86400);
+                bool today = CNBPrefsHelper.Instance.GetValue(UNITY_CNB_VIP_REVIVAL_DAY, 0) == CNBUpdateDataHelper.DayOf(Now);
                 return today ? CNBPrefsHelper.Instance.GetValue(UNITY_CNB_VIP_REVIVAL_TIMES, 0) : 0;
             }
         }
@@ -101,13 +68,13 @@ namespace CNBView
         public void UseVipRevival()
         {
             int used = UsedRevivalTimesToday + 1;
-            CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_VIP_REVIVAL_DAY, (int)(Now / 86400));
+            CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_VIP_REVIVAL_DAY, CNBUpdateDataHelper.DayOf(Now));
             CNBPrefsHelper.Instance.SaveValue(UNITY_CNB_VIP_REVIVAL_TIMES, used);
         }
 
         /// <summary>
         /// Buys one of the CNBPurchaseManager.SkuSubscribeFor* SKUs; a paid answer extends the
-        /// subscription by a week, a month or a year.
+        /// subscription by a week, a month or a year. Without the IAP list (offline) it fails.
         /// </summary>
         public void Subscribe(string sku, Action<bool> onFinish)
         {
@@ -123,7 +90,7 @@ namespace CNBView
                 if (paid)
                 {
                     int days = sku == CNBPurchaseManager.SkuSubscribeForWeek ? 7 : sku == CNBPurchaseManager.SkuSubscribeForMonth ? 30 : 365;
-                    ExpireTime = Math.Max(ExpireTime, Now) + days * 86400L;
+                    ExpireTime = Math.Max(ExpireTime, Now) + days * 86400000L;
                 }
                 onFinish(paid);
             });

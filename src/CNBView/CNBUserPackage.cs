@@ -54,10 +54,6 @@ namespace CNBView
         public void OnUserPackageShowStateChange(NotificationCenter.Notification notification)
         {
             Hashtable data = notification.data;
-            if (data == null)
-            {
-                return;
-            }
             if (data.ContainsKey("isShow"))
             {
                 coinView.UpdateAddImg((bool)data["isShow"]);

@@ -78,7 +78,7 @@ namespace CNBView
 
         private void Leave(Action done)
         {
-            // A second tap during the animation is ignored.
+            // A second tap is ignored until OnStart shows the view again.
             if (_leaving)
             {
                 return;
@@ -95,7 +95,6 @@ namespace CNBView
             }
             leave.AppendCallback(() =>
             {
-                _leaving = false;
                 if (AfterMaskHideAnim != null) AfterMaskHideAnim();
                 done();
             });

@@ -9,16 +9,9 @@ namespace CNBView
     /// </summary>
     public class RoundRectGuidanceController : MonoBehaviour
     {
-        private Image _target;
-
         public Image Target
         {
-            get { return _target; }
-            set
-            {
-                _target = value;
-                GetComponent<GuidanceEventPenetrate>().SetTargetImage(value);
-            }
+            set { GetComponent<GuidanceEventPenetrate>().SetTargetImage(value); }
         }
     }
 }

@@ -8,10 +8,6 @@ namespace CNBWindow
     /// </summary>
     public class CNBNormalWindow : Singleton<CNBNormalWindow>
     {
-        public CNBNormalWindow()
-        {
-        }
-
         public GameObject ShowView(string name)
         {
             return WindowManager.ShowView(name);

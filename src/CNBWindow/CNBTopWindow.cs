@@ -10,13 +10,7 @@ namespace CNBWindow
     {
         private const int Level = 5;
 
-        public CNBTopWindow()
-        {
-        }
-
-        /// <summary>
-        /// Sets up the layer for a newly loaded main scene; it starts empty.
-        /// </summary>
+        // Makes the layer root "Window(5)", which CNBMainView looks up, and empties it.
         public void CreateWindow()
         {
             WindowManagerV2.CloseView(Level);
@@ -34,11 +28,7 @@ namespace CNBWindow
 
         public void CloseView(string name)
         {
-            GameObject view = WindowManagerV2.GetView(name, Level);
-            if (view != null)
-            {
-                Object.Destroy(view);
-            }
+            Object.Destroy(WindowManagerV2.GetView(name, Level));
         }
 
         /// <summary>
@@ -48,7 +38,7 @@ namespace CNBWindow
         public void ShowPlayGameGuide(Vector2 gunCarriagePos, GameObject brick, bool isRight)
         {
             CNBGame.CNBGameGuideView guide = ShowView("CNBGameGuideView").GetComponent<CNBGame.CNBGameGuideView>();
-            guide.RefreshUI(gunCarriagePos, brick, isRight, MonoSingleton<CNBData.CNBGameData>.Instance.GameGuideTimes);
+            guide.RefreshUI(gunCarriagePos, brick, isRight, CNBData.CNBGameData.Instance.GameGuideTimes);
         }
     }
 }

@@ -14,12 +14,12 @@ public class EventLogger : Singleton<EventLogger>
         Console.WriteLine("[Event] " + e);
     }
 
-    public void LogEvent(string category, string action, string label, object value = null) { Record("LogEvent", category, action, label, value); }
-    public void OnStartGameLevel(string level) { Record("OnStartGameLevel", level); }
-    public void OnFinishGameLevel(string level) { Record("OnFinishGameLevel", level); }
-    public void SetUserLevel(int level) { Record("SetUserLevel", level); }
-    public void OnGameBonus(double coin, int source, int amount = 0, string item = null) { Record("OnGameBonus", coin, source, amount, item); }
-    public void OnGamePay(double price, double amount, int source) { Record("OnGamePay", price, amount, source); }
-    public void OnGameUse(string item, int amount, double price) { Record("OnGameUse", item, amount, price); }
-    public void calEvent(string category, string action, string label, int value) { Record("calEvent", category, action, label, value); }
+    public void LogEvent(string category, string action, string label, object value = null) => Record("LogEvent", category, action, label, value);
+    public void OnStartGameLevel(string level) => Record("OnStartGameLevel", level);
+    public void OnFinishGameLevel(string level) => Record("OnFinishGameLevel", level);
+    public void SetUserLevel(int level) => Record("SetUserLevel", level);
+    public void OnGameBonus(double coin, int source, int amount = 0, string item = null) => Record("OnGameBonus", coin, source, amount, item);
+    public void OnGamePay(double price, double amount, int source) => Record("OnGamePay", price, amount, source);
+    public void OnGameUse(string item, int amount, double price) => Record("OnGameUse", item, amount, price);
+    public void calEvent(string category, string action, string label, int value) => Record("calEvent", category, action, label, value);
 }

@@ -14,15 +14,11 @@ namespace DG.Tweening
     {
         static readonly List<Tween> tweens = new List<Tween>();
 
-        static DOTween()
-        {
-            Engine.Frame += Update;
-            Engine.Resetting += tweens.Clear;
-        }
+        static DOTween() => Engine.Frame += Update;
 
-        internal static void Add(Tween t) { tweens.Add(t); }
-        internal static void Remove(Tween t) { tweens.Remove(t); }
-        internal static bool Gone(object o) { return o is Object u && u == null; }
+        internal static void Add(Tween t) => tweens.Add(t);
+        internal static void Remove(Tween t) => tweens.Remove(t);
+        internal static bool Gone(object o) => o is Object u && u == null;
 
         // Tweens made during this update start on the next one.
         static void Update(float dt, float unscaledDt)
@@ -35,18 +31,16 @@ namespace DG.Tweening
             }
         }
 
-        public static Sequence Sequence() { return new Sequence(); }
+        public static Sequence Sequence() => new Sequence();
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Tweener.Make(null, duration, getter, setter, endValue, Tweener.L);
-        }
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
+            Tweener.Make(null, duration, getter, setter, endValue, Tweener.L);
 
         // Kills the top-level tweens whose target is this object (not those inside a sequence).
-        public static void Kill(object targetOrId, bool complete = false)
+        public static void Kill(object targetOrId)
         {
             foreach (Tween t in tweens.ToArray())
-                if (ReferenceEquals(t.target, targetOrId)) t.Kill(complete);
+                if (ReferenceEquals(t.target, targetOrId)) t.Kill();
         }
     }
 }

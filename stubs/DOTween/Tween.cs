@@ -16,16 +16,16 @@ namespace DG.Tweening
         internal bool unscaled, autoKill = true, playing = true, started, killed, ended;
         internal TweenCallback onComplete;
 
-        internal Tween() { DOTween.Add(this); }
+        internal Tween() => DOTween.Add(this);
 
         internal abstract void Start();
         // p: time inside a loop (0..duration); back: a Yoyo loop running backwards.
         internal abstract void Render(float p, bool back);
-        internal virtual void Rewind() { Render(0, false); }
+        internal virtual void Rewind() => Render(0, false);
         internal virtual void NewLoop() { }
 
-        internal float Full { get { return duration * (loops < 0 ? 1 : loops); } }
-        bool Back { get { return loopType == LoopType.Yoyo && done % 2 == 1; } }
+        internal float Full => duration * (loops < 0 ? 1 : loops);
+        bool Back => loopType == LoopType.Yoyo && done % 2 == 1;
 
         void Begin()
         {
@@ -80,7 +80,7 @@ namespace DG.Tweening
         // A throwing callback is logged and the tween goes on, as DOTween's safe mode does.
         internal static void Call(TweenCallback c)
         {
-            if (c != null) Engine.Guard(() => c());
+            if (c != null) Engine.Guard(c.Invoke);
         }
 
         void Finish()
@@ -91,16 +91,9 @@ namespace DG.Tweening
             if (autoKill) Kill();
         }
 
+        // Without completing: the callers only pass false.
         public void Kill(bool complete = false)
         {
-            if (killed) return;
-            if (complete && !ended && loops >= 0)
-            {
-                Begin();
-                done = loops - 1;
-                Render(duration, Back);
-                Finish();
-            }
             killed = true;
             DOTween.Remove(this);
         }
@@ -121,32 +114,29 @@ namespace DG.Tweening
         internal Func<bool, Action<float>> setup; // from-mode -> applies an eased fraction
         internal Action<float> apply;
 
-        internal Tweener() { ease = Ease.OutQuad; }
+        internal Tweener() => ease = Ease.OutQuad;
 
-        internal override void Start() { apply = setup(false); }
-        internal override void Render(float p, bool back) { apply(K(p, back)); }
+        internal override void Start() => apply = setup(false);
+        internal override void Render(float p, bool back) => apply(K(p, back));
 
-        internal static Tweener Make<T>(object target, float duration, DOGetter<T> get, DOSetter<T> set, T end, Func<T, T, float, T> lerp)
+        internal static Tweener Make<T>(object target, float duration, DOGetter<T> get, DOSetter<T> set, T end, Func<T, T, float, T> lerp) => new Tweener
         {
-            return new Tweener
+            target = target,
+            duration = duration,
+            setup = from =>
             {
-                target = target,
-                duration = duration,
-                setup = from =>
-                {
-                    T a = get(), b = end;
-                    if (from) { set(end); b = a; a = end; }
-                    return k => set(lerp(a, b, k));
-                }
-            };
-        }
+                T a = get(), b = end;
+                if (from) { set(end); b = a; a = end; }
+                return k => set(lerp(a, b, k));
+            }
+        };
 
-        internal static float L(float a, float b, float k) { return a + (b - a) * k; }
-        internal static Vector3 LV(Vector3 a, Vector3 b, float k) { return new Vector3(L(a.x, b.x, k), L(a.y, b.y, k), L(a.z, b.z, k)); }
-        internal static Color LC(Color a, Color b, float k) { return new Color(L(a.r, b.r, k), L(a.g, b.g, k), L(a.b, b.b, k), L(a.a, b.a, k)); }
+        internal static float L(float a, float b, float k) => a + (b - a) * k;
+        internal static Vector3 LV(Vector3 a, Vector3 b, float k) => new Vector3(L(a.x, b.x, k), L(a.y, b.y, k), L(a.z, b.z, k));
+        internal static Color LC(Color a, Color b, float k) => new Color(L(a.r, b.r, k), L(a.g, b.g, k), L(a.b, b.b, k), L(a.a, b.a, k));
 
         // Angles take the short way round.
-        internal static Vector3 LA(Vector3 a, Vector3 b, float k) { return new Vector3(A(a.x, b.x, k), A(a.y, b.y, k), A(a.z, b.z, k)); }
+        internal static Vector3 LA(Vector3 a, Vector3 b, float k) => new Vector3(A(a.x, b.x, k), A(a.y, b.y, k), A(a.z, b.z, k));
         static float A(float a, float b, float k)
         {
             float d = (b - a) % 360;
@@ -175,11 +165,11 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence Append(Tween t) { return Add(duration, t, null); }
-        public Sequence Join(Tween t) { return Add(lastAt, t, null); }
-        public Sequence Insert(float atPosition, Tween t) { return Add(atPosition, t, null); }
-        public Sequence AppendCallback(TweenCallback callback) { return Add(duration, null, callback); }
-        public Sequence InsertCallback(float atPosition, TweenCallback callback) { return Add(atPosition, null, callback); }
+        public Sequence Append(Tween t) => Add(duration, t, null);
+        public Sequence Join(Tween t) => Add(lastAt, t, null);
+        public Sequence Insert(float atPosition, Tween t) => Add(atPosition, t, null);
+        public Sequence AppendCallback(TweenCallback callback) => Add(duration, null, callback);
+        public Sequence InsertCallback(float atPosition, TweenCallback callback) => Add(atPosition, null, callback);
 
         public Sequence AppendInterval(float interval)
         {
@@ -188,7 +178,7 @@ namespace DG.Tweening
             return this;
         }
 
-        internal override void Start() { items = items.OrderBy(i => i.at).ToList(); }
+        internal override void Start() => items = items.OrderBy(i => i.at).ToList();
 
         // Children are set only once reached, and only when their own time changes; callbacks fire going forward.
         internal override void Render(float p, bool back)

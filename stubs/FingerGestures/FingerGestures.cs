@@ -25,7 +25,7 @@ public class FingerDownDetector : MonoBehaviour
     void Update()
     {
         if (Input.GetMouseButtonDown(0))
-            (MessageTarget ? MessageTarget : gameObject).SendMessage("OnFingerDown", new FingerDownEvent { Finger = new Finger { Position = Input.mousePosition } });
+            MessageTarget.SendMessage("OnFingerDown", new FingerDownEvent { Finger = new Finger { Position = Input.mousePosition } });
     }
 }
 
@@ -36,7 +36,7 @@ public class FingerUpDetector : MonoBehaviour
     void Update()
     {
         if (Input.GetMouseButtonUp(0))
-            (MessageTarget ? MessageTarget : gameObject).SendMessage("OnFingerUp", new FingerUpEvent());
+            MessageTarget.SendMessage("OnFingerUp", new FingerUpEvent());
     }
 }
 
@@ -62,7 +62,7 @@ public class DragRecognizer : MonoBehaviour
             bool moved = p.x != last.x || p.y != last.y;
             if (!dragging && Mathf.Abs(p.x - start.x) + Mathf.Abs(p.y - start.y) > MoveTolerance) dragging = moved = true;
             if (dragging && moved)
-                (EventMessageTarget ? EventMessageTarget : gameObject).SendMessage("OnDrag", new DragGesture { Position = p });
+                EventMessageTarget.SendMessage("OnDrag", new DragGesture { Position = p });
         }
         if (Input.GetMouseButtonUp(0)) down = false;
         last = p;

@@ -1,36 +1,18 @@
 // Stand-in for the HQSound audio library: bookkeeping of what plays; nothing is heard.
 using System.Collections.Generic;
-using UnityEngine;
 
 public static class HQSound
 {
     // Named tracks playing now (music), with their volumes.
     public static readonly Dictionary<string, float> Playing = new Dictionary<string, float>();
-    public static string MusicName;
-    public static string LastSound;
     public static bool Muted;
-
-    static HQSound()
-    {
-        Engine.Resetting += () => { Playing.Clear(); MusicName = LastSound = null; Muted = false; };
-    }
 
     public static void PreloadSound(string name) { }
     public static void PreloadMusic(string name) { }
-
-    public static void PlayMusic(string name, float volume, bool loop)
-    {
-        Playing[name] = volume;
-        MusicName = name;
-    }
-
-    public static void PlaySound(string name) => LastSound = name;
-
-    public static void StopAudio(string name)
-    {
-        Playing.Remove(name);
-        if (MusicName == name) MusicName = null;
-    }
+    public static void PlayMusic(string name, float volume, bool loop) => Playing[name] = volume;
+    // A one-shot sound: nothing stays playing.
+    public static void PlaySound(string name) { }
+    public static void StopAudio(string name) => Playing.Remove(name);
 
     public static void SetSingleAudioVolume(string name, float volume)
     {

@@ -8,11 +8,7 @@ public static class Loom
 {
     static readonly List<Action> queue = new List<Action>();
 
-    static Loom()
-    {
-        Engine.Frame += (dt, udt) => Tick();
-        Engine.Resetting += () => { lock (queue) queue.Clear(); };
-    }
+    static Loom() => Engine.Frame += Tick;
 
     public static void Initialize() { }
 
@@ -30,7 +26,7 @@ public static class Loom
         lock (queue) queue.Add(action);
     }
 
-    static void Tick()
+    static void Tick(float dt, float udt)
     {
         Action[] run;
         lock (queue) { run = queue.ToArray(); queue.Clear(); }

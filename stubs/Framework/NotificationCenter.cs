@@ -7,15 +7,12 @@ public class NotificationCenter
 {
     public class Notification
     {
-        public Component sender;
-        public string name;
         public Hashtable data;
     }
 
-    static NotificationCenter center;
     readonly Dictionary<string, List<Component>> observers = new Dictionary<string, List<Component>>();
 
-    public static NotificationCenter DefaultCenter => center ??= new NotificationCenter();
+    public static NotificationCenter DefaultCenter { get; } = new NotificationCenter();
 
     public void AddObserver(Component observer, string name)
     {
@@ -34,7 +31,7 @@ public class NotificationCenter
     {
         if (!observers.TryGetValue(name, out List<Component> list)) return;
         list.RemoveAll(o => o == null);
-        Notification n = new Notification { sender = sender, name = name, data = data };
+        Notification n = new Notification { data = data };
         foreach (Component o in list.ToArray())
             if (o is MonoBehaviour b && b) b.Call(name, n);
     }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class TrashManRecycleBin
 {
     public GameObject prefab;
-    public bool persistBetweenScenes;
+    public bool automaticallyRecycleParticleSystems;
     public event Action<GameObject> onDespawnedEvent;
     [NonSerialized] internal Stack<GameObject> pool;
 
@@ -31,8 +31,7 @@ public class TrashMan : MonoBehaviour
         }
     }
 
-    static TrashManRecycleBin Bin(string name) =>
-        instance != null && instance.bins.TryGetValue(name, out TrashManRecycleBin bin) ? bin : null;
+    static TrashManRecycleBin Bin(string name) => instance.bins.TryGetValue(name, out TrashManRecycleBin bin) ? bin : null;
 
     // A pooled instance or a new one, detached to the scene root, placed and activated.
     public static GameObject spawn(string prefabName, Vector3 position = default, Quaternion rotation = default)
@@ -53,6 +52,8 @@ public class TrashMan : MonoBehaviour
         go.transform.SetParent(null, false);
         go.transform.localPosition = position;
         go.SetActive(true);
+        // A particle system emits nothing here, so it is done at once: back to its bin next frame.
+        if (bin.automaticallyRecycleParticleSystems) despawnAfterDelay(go, 0);
         return go;
     }
 
@@ -70,14 +71,11 @@ public class TrashMan : MonoBehaviour
         if (bin.pool.Contains(go)) return;
         bin.Despawned(go);
         go.SetActive(false);
-        go.transform.SetParent(instance.transform);
+        go.transform.SetParent(instance.transform, false);
         bin.pool.Push(go);
     }
 
-    public static void despawnAfterDelay(GameObject go, float seconds)
-    {
-        if (instance != null) instance.StartCoroutine(DespawnLater(go, seconds));
-    }
+    public static void despawnAfterDelay(GameObject go, float seconds) => instance.StartCoroutine(DespawnLater(go, seconds));
 
     static IEnumerator DespawnLater(GameObject go, float seconds)
     {

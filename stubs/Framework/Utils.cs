@@ -2,28 +2,22 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 public static class GameUIUtils
 {
     // Every descendant (inactive ones too) by name; the first of a name wins.
-    public static Dictionary<string, GameObject> CollectAllGameObjects(GameObject root)
-    {
-        Dictionary<string, GameObject> all = new Dictionary<string, GameObject>();
-        Collect(root.transform, all);
-        return all;
-    }
+    public static Dictionary<string, GameObject> CollectAllGameObjects(GameObject root) => Collect(root.transform, new Dictionary<string, GameObject>());
 
-    static void Collect(Transform parent, Dictionary<string, GameObject> all)
+    static Dictionary<string, GameObject> Collect(Transform parent, Dictionary<string, GameObject> all)
     {
-        for (int i = 0; i < parent.childCount; i++)
+        foreach (Transform child in parent.kids)
         {
-            Transform child = parent.GetChild(i);
             all.TryAdd(child.name, child.gameObject);
             Collect(child, all);
         }
+        return all;
     }
 }
 
@@ -40,7 +34,8 @@ public static class ColorUtil
 
 public static class TimeUtils
 {
-    public static long GetCurrentUTCMilliSeconds() => Engine.UtcNow.ToUnixTimeMilliseconds();
+    // UTC at the stand-in's start plus the simulated time.
+    public static long GetCurrentUTCMilliSeconds() => new DateTimeOffset(Engine.StartUtc.AddSeconds(Time.ut)).ToUnixTimeMilliseconds();
 }
 
 public class CSVLoader
@@ -57,50 +52,24 @@ public class CSVLoader
         public List<Record> Records = new List<Record>();
     }
 
-    // The TextAsset at path: a header row, then one record per non-empty row.
+    // The TextAsset at path: a header row, then one record per non-empty row; cells are comma-separated (none is quoted).
     public Table LoadCSV(string path)
     {
         Table table = new Table();
-        TextAsset asset = Resources.Load(path) as TextAsset;
-        foreach (string line in asset.text.Split('\n'))
+        foreach (string line in ((TextAsset)Resources.Load(path)).text.Split('\n'))
         {
             if (line.Trim().Length == 0) continue;
-            List<string> cells = Split(line.TrimEnd('\r'));
+            string[] cells = line.TrimEnd('\r').Split(',');
             if (table.Headers.Count == 0)
             {
-                cells.ForEach(c => table.Headers.Add(c.Trim()));
+                foreach (string c in cells) table.Headers.Add(c.Trim());
                 continue;
             }
             Record r = new Record();
-            for (int i = 0; i < table.Headers.Count && i < cells.Count; i++) r.fields[table.Headers[i]] = cells[i];
+            for (int i = 0; i < table.Headers.Count && i < cells.Length; i++) r.fields[table.Headers[i]] = cells[i];
             table.Records.Add(r);
         }
         return table;
-    }
-
-    // Comma-separated cells; a cell may be double-quoted, with "" for a quote.
-    static List<string> Split(string line)
-    {
-        List<string> cells = new List<string>();
-        StringBuilder cell = new StringBuilder();
-        bool quoted = false;
-        for (int i = 0; i < line.Length; i++)
-        {
-            char c = line[i];
-            if (c == '"')
-            {
-                if (quoted && i + 1 < line.Length && line[i + 1] == '"') cell.Append(line[++i]);
-                else quoted = !quoted;
-            }
-            else if (c == ',' && !quoted)
-            {
-                cells.Add(cell.ToString());
-                cell.Clear();
-            }
-            else cell.Append(c);
-        }
-        cells.Add(cell.ToString());
-        return cells;
     }
 }
 
@@ -119,12 +88,7 @@ public class CustomEventListener : MonoBehaviour, IPointerClickHandler
 {
     public Action<GameObject> onClick;
 
-    public static CustomEventListener Get(GameObject go)
-    {
-        CustomEventListener listener = go.GetComponent<CustomEventListener>();
-        if (listener == null) listener = go.AddComponent<CustomEventListener>();
-        return listener;
-    }
+    public static CustomEventListener Get(GameObject go) => go.GetComponent<CustomEventListener>() ?? go.AddComponent<CustomEventListener>();
 
     public void OnPointerClick(PointerEventData eventData) => onClick?.Invoke(gameObject);
 }

@@ -25,11 +25,7 @@ public static class WindowManager
         return null;
     }
 
-    public static void CloseView(string viewPath)
-    {
-        GameObject view = GetView(viewPath);
-        if (view != null) Object.Destroy(view);
-    }
+    public static void CloseView(string viewPath) => Object.Destroy(GetView(viewPath));
 
     // The layer "Window(<level>)", made on first use under the persistent "UIRoot".
     internal static Transform Layer(string level)
@@ -40,11 +36,20 @@ public static class WindowManager
             Object.DontDestroyOnLoad(root);
         }
         string name = "Window(" + level + ")";
-        for (int i = 0; i < root.transform.childCount; i++)
-            if (root.transform.GetChild(i).name == name) return root.transform.GetChild(i);
-        Transform layer = new GameObject(name).transform;
-        layer.SetParent(root.transform, false);
+        Transform layer = Child(root.transform, name);
+        if (layer == null)
+        {
+            layer = new GameObject(name).transform;
+            layer.SetParent(root.transform, false);
+        }
         return layer;
+    }
+
+    static Transform Child(Transform t, string name)
+    {
+        for (int i = 0; i < t.childCount; i++)
+            if (t.GetChild(i).name == name) return t.GetChild(i);
+        return null;
     }
 
     // A view instance is named after the last segment of its path.
@@ -57,13 +62,7 @@ public static class WindowManager
         return view;
     }
 
-    internal static GameObject Find(Transform layer, string viewPath)
-    {
-        string name = ViewName(viewPath);
-        for (int i = 0; i < layer.childCount; i++)
-            if (layer.GetChild(i).name == name) return layer.GetChild(i).gameObject;
-        return null;
-    }
+    internal static GameObject Find(Transform layer, string viewPath) => Child(layer, ViewName(viewPath))?.gameObject;
 }
 
 public static class WindowManagerV2

@@ -16,8 +16,7 @@ namespace GiftClient
         {
             Deferred.Answer(onSuccess, onFail, () =>
             {
-                string path = Environment.GetEnvironmentVariable("CNB_GIFT_CONFIG");
-                if (string.IsNullOrEmpty(path)) path = Path.Combine(AppContext.BaseDirectory, "GiftConfig.json");
+                string path = Environment.GetEnvironmentVariable("CNB_GIFT_CONFIG") ?? Path.Combine(AppContext.BaseDirectory, "GiftConfig.json");
                 JsonData data = JsonMapper.ToObject(File.ReadAllText(path));
                 GiftConfigCache.Instance.ReloadConfig(JsonMapper.ToObject<GiftRemoteConfig>(data["remote_config"].ToJson()));
                 GiftConfigCache.Instance.IAPConfig = JsonMapper.ToObject<GiftIAPConfig>(data["iap_config"].ToJson());
@@ -26,16 +25,12 @@ namespace GiftClient
             });
         }
 
-        public static void SyncTime(RequestSuccess<SyncTimeAPIOutput> onSuccess, RequestFail onFail)
-        {
+        public static void SyncTime(RequestSuccess<SyncTimeAPIOutput> onSuccess, RequestFail onFail) =>
             Deferred.Answer(onSuccess, onFail, () => new SyncTimeAPIOutput { utc_time = TimeUtils.GetCurrentUTCMilliSeconds() });
-        }
 
         // Never reports a purchase: nothing to restore.
-        public static void GetUserData(RequestSuccess<GetUserDataAPIOutput> onSuccess, RequestFail onFail, bool autoUpdateDailyQuestProgress)
-        {
+        public static void GetUserData(RequestSuccess<GetUserDataAPIOutput> onSuccess, RequestFail onFail, bool autoUpdateDailyQuestProgress) =>
             Deferred.Answer(onSuccess, onFail, () => new GetUserDataAPIOutput());
-        }
     }
 
     public static class GameSetup
@@ -43,15 +38,7 @@ namespace GiftClient
         public static Action<string, bool> WillIntoMainScene;
 
         // Logs in; WillIntoMainScene is called once, on a later frame, with the login result.
-        public static void StartSetup()
-        {
-            Client.Login(onSuccess: o => Enter(true), onFail: e => Enter(false));
-        }
-
-        static void Enter(bool loginSuccess)
-        {
-            if (WillIntoMainScene != null) WillIntoMainScene("", loginSuccess);
-        }
+        public static void StartSetup() => Client.Login(o => WillIntoMainScene("", true), e => WillIntoMainScene("", false));
     }
 
     public class LoginAPOutput { }
@@ -74,10 +61,7 @@ namespace GiftClient
         public GiftRemoteConfig RemoteConfig { get; private set; }
         public GiftIAPConfig IAPConfig { get; internal set; }
 
-        public void ReloadConfig(GiftRemoteConfig config)
-        {
-            RemoteConfig = config;
-        }
+        public void ReloadConfig(GiftRemoteConfig config) => RemoteConfig = config;
     }
 
     public class GiftUserInfoCache : Singleton<GiftUserInfoCache>

@@ -16,16 +16,8 @@ namespace GiftCore.Iap
     {
         public delegate void IapResult(PurchaseManager.eIapResult result, Product product, string error);
 
-        // Test-only: set by a test. The next purchase consumes it and answers paid; Engine.Reset clears it.
+        // Test-only: set by a test. The next purchase consumes it and answers paid.
         public static bool NextAnswerPaid;
-
-        static IapManager()
-        {
-            Engine.Resetting += () => NextAnswerPaid = false;
-        }
-
-        static readonly HashSet<string> paidReceipts = new HashSet<string>();
-        static int orders;
 
         public void PurchaseItem(GiftIAPInfo info, IapResult callback)
         {
@@ -33,20 +25,19 @@ namespace GiftCore.Iap
             NextAnswerPaid = false;
             ProductType type = info.sku.Contains("subscribe") ? ProductType.Subscription
                 : info.sku.Contains("ads") ? ProductType.NonConsumable : ProductType.Consumable;
-            string receipt = paid ? "receipt-" + (++orders) : null;
-            if (paid) paidReceipts.Add(receipt);
-            Product product = new Product(new ProductDefinition { id = info.product_id, type = type },
-                new ProductMetadata { localizedTitle = info.sku, localizedPrice = (decimal)info.price, isoCurrencyCode = "USD" }, receipt);
+            Product product = new Product
+            {
+                definition = new ProductDefinition { id = info.product_id, type = type },
+                metadata = new ProductMetadata { localizedTitle = info.sku, localizedPrice = (decimal)info.price, isoCurrencyCode = "USD" },
+                receipt = paid ? "receipt-" + info.product_id : null
+            };
             Debug.Log("[IapManager] purchase " + info.product_id + (paid ? ": paid" : ": cancelled"));
             Deferred.Later(() => callback(paid ? PurchaseManager.eIapResult.ok : PurchaseManager.eIapResult.userCancel, product, paid ? null : "cancelled"));
         }
 
-        // The server accepts each paid order once; anything else fails with code 1.
-        public static void CheckOrderOnServer(Product product, GiftIAPInfo info, RequestSuccess<PurchaseOutput> onSuccess, RequestFail onFail)
-        {
-            bool known = product != null && product.receipt != null && paidReceipts.Remove(product.receipt);
-            Deferred.Answer(onSuccess, onFail, () => new PurchaseOutput(), known ? 0 : 1);
-        }
+        // The server accepts a paid order (one with a receipt); anything else fails with code 1.
+        public static void CheckOrderOnServer(Product product, GiftIAPInfo info, RequestSuccess<PurchaseOutput> onSuccess, RequestFail onFail) =>
+            Deferred.Answer(onSuccess, onFail, () => new PurchaseOutput(), product.receipt != null ? 0 : 1);
     }
 }
 

@@ -10,7 +10,6 @@ namespace GiftUnityNetwork
 
     public class NetworkError
     {
-        public const int NotReachable = -1;
         public int code;
     }
 
@@ -18,18 +17,10 @@ namespace GiftUnityNetwork
     internal static class Deferred
     {
         static List<Action> pending = new List<Action>(), ready = new List<Action>();
-        static bool hooked;
 
-        internal static void Later(Action answer)
-        {
-            if (!hooked)
-            {
-                hooked = true;
-                Engine.Frame += Tick;
-                Engine.Resetting += () => { pending.Clear(); ready.Clear(); };
-            }
-            pending.Add(answer);
-        }
+        static Deferred() => Engine.Frame += Tick;
+
+        internal static void Later(Action answer) => pending.Add(answer);
 
         static void Tick(float dt, float unscaledDt)
         {
@@ -39,21 +30,14 @@ namespace GiftUnityNetwork
             foreach (Action a in run) Engine.Guard(a);
         }
 
-        // Fails with NotReachable when offline at answer time, else with refuse when non-zero, else succeeds with make().
+        // Fails with code -1 when offline at answer time, else with refuse when non-zero, else succeeds with make().
         internal static void Answer<T>(RequestSuccess<T> onSuccess, RequestFail onFail, Func<T> make, int refuse = 0)
         {
             Later(() =>
             {
-                if (Application.internetReachability == NetworkReachability.NotReachable) refuse = NetworkError.NotReachable;
-                if (refuse != 0)
-                {
-                    if (onFail != null) onFail(new NetworkError { code = refuse });
-                }
-                else
-                {
-                    T output = make();
-                    if (onSuccess != null) onSuccess(output);
-                }
+                if (Application.internetReachability == NetworkReachability.NotReachable) refuse = -1;
+                if (refuse != 0) onFail(new NetworkError { code = refuse });
+                else onSuccess(make());
             });
         }
     }

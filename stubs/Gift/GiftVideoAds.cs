@@ -7,18 +7,10 @@ namespace GiftVideoAds
 {
     public class GiftVideoAdsHelper : Singleton<GiftVideoAdsHelper>
     {
-        // Test-only: set by a test to make a video ready; Engine.Reset clears it.
+        // Test-only: set by a test to make a video ready.
         public static bool VideoReady;
 
-        static GiftVideoAdsHelper()
-        {
-            Engine.Resetting += () => VideoReady = false;
-        }
-
-        public bool IsVideoReady(string placement)
-        {
-            return VideoReady;
-        }
+        public bool IsVideoReady(string placement) => VideoReady;
 
         // Calls back on a later frame: watched to the end when a video was ready, else false.
         public void ShowVideo(string placement, Action<bool> onFinish)

@@ -17,25 +17,13 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         const int Steps = 6;
         static ProCamera2DShake instance;
 
-        public static ProCamera2DShake Instance
-        {
-            get { return instance != null ? instance : (instance = FindObjectOfType<ProCamera2DShake>()); }
-        }
+        public static ProCamera2DShake Instance => instance ? instance : instance = FindObjectOfType<ProCamera2DShake>();
 
         public List<ShakePreset> ShakePresets = new List<ShakePreset>();
         public Action<Vector2> OnShakePositionChanged;
         readonly Queue<Vector2> offsets = new Queue<Vector2>();
 
-        void Awake()
-        {
-            instance = this;
-        }
-
-        public void Shake(string presetName)
-        {
-            ShakePreset preset = ShakePresets.Find(p => p.Name == presetName);
-            if (preset != null) Shake(preset);
-        }
+        public void Shake(string presetName) => Shake(ShakePresets.Find(p => p.Name == presetName));
 
         // Frame-based, so it also runs while Time.timeScale is 0.
         public void Shake(ShakePreset preset)
@@ -51,9 +39,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         void Update()
         {
-            if (offsets.Count == 0) return;
-            Vector2 offset = offsets.Dequeue();
-            if (OnShakePositionChanged != null) OnShakePositionChanged(offset);
+            if (offsets.Count > 0) OnShakePositionChanged?.Invoke(offsets.Dequeue());
         }
     }
 }

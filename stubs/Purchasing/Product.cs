@@ -17,15 +17,8 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        public readonly ProductDefinition definition;
-        public readonly ProductMetadata metadata;
-        public readonly string receipt;
-
-        internal Product(ProductDefinition definition, ProductMetadata metadata, string receipt)
-        {
-            this.definition = definition;
-            this.metadata = metadata;
-            this.receipt = receipt;
-        }
+        public ProductDefinition definition { get; internal set; }
+        public ProductMetadata metadata { get; internal set; }
+        public string receipt { get; internal set; }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace SuperScrollView
 {
@@ -26,15 +25,6 @@ namespace SuperScrollView
         readonly List<LoopListViewItem2> shown = new List<LoopListViewItem2>();
         readonly List<LoopListViewItem2> pool = new List<LoopListViewItem2>();
 
-        Transform Content
-        {
-            get
-            {
-                ScrollRect s = GetComponent<ScrollRect>();
-                return s != null && s.content != null ? s.content : transform;
-            }
-        }
-
         public void InitListView(int itemTotalCount, Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex)
         {
             count = itemTotalCount;
@@ -44,7 +34,7 @@ namespace SuperScrollView
 
         public void MovePanelToItemIndex(int index, float offset) => Build(index);
 
-        // A recycled item made from that prefab, or a new one under the content.
+        // A recycled item made from that prefab, or a new one under the list.
         public LoopListViewItem2 NewListViewItem(string itemPrefabName)
         {
             LoopListViewItem2 item = pool.Find(i => i.prefabName == itemPrefabName);
@@ -52,15 +42,15 @@ namespace SuperScrollView
             else
             {
                 GameObject prefab = ItemPrefabDataList.Find(d => d.mItemPrefab.name == itemPrefabName).mItemPrefab;
-                item = Instantiate(prefab, Content).GetComponent<LoopListViewItem2>();
+                item = Instantiate(prefab, transform).GetComponent<LoopListViewItem2>();
                 item.prefabName = itemPrefabName;
             }
             item.gameObject.SetActive(true);
             return item;
         }
 
-        // Recycles the shown items, then asks for items from index first on, stacked downwards,
-        // as many as fit the view height (10 when a height is unknown).
+        // Recycles the shown items, then asks for items from index first on, stacked downwards
+        // until they fill the view height.
         void Build(int first)
         {
             foreach (LoopListViewItem2 i in shown)
@@ -70,14 +60,11 @@ namespace SuperScrollView
             }
             shown.Clear();
             if (getItem == null) return;
-            float view = ((RectTransform)transform).sizeDelta.y, y = 0;
-            int fit = 10;
-            for (int n = 0; n < fit && first + n < count; n++)
+            for (float y = 0; y < ((RectTransform)transform).sizeDelta.y && first < count; first++)
             {
-                LoopListViewItem2 item = getItem(this, first + n);
+                LoopListViewItem2 item = getItem(this, first);
                 if (item == null) break;
                 RectTransform rt = (RectTransform)item.transform;
-                if (n == 0 && view > 0 && rt.sizeDelta.y > 0) fit = Mathf.CeilToInt(view / rt.sizeDelta.y);
                 rt.anchoredPosition = new Vector2(0, -y);
                 y += rt.sizeDelta.y;
                 shown.Add(item);

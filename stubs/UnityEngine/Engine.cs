@@ -12,7 +12,6 @@ namespace UnityEngine
     public static class Engine
     {
         internal static event Action<float, float> Frame;
-        internal static event Action Resetting;
         internal static readonly DateTime StartUtc = DateTime.UtcNow;
         internal static int frame;
         static bool inFrame;
@@ -22,8 +21,6 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         // Every Debug.LogError and every exception a script threw.
         public static readonly List<string> Errors = new List<string>();
-
-        public static DateTimeOffset UtcNow => new DateTimeOffset(StartUtc.AddSeconds(Time.ut));
 
         // One frame of 1/60 s.
         public static void Step()
@@ -46,7 +43,7 @@ namespace UnityEngine
             MonoBehaviour.RunRoutines();
             foreach (MonoBehaviour b in bs) if (b.on && b.started) b.Call("LateUpdate");
             if (Frame != null)
-                foreach (Action<float, float> h in Frame.GetInvocationList()) Guard(() => h(Time.deltaTime, Time.unscaledDeltaTime));
+                foreach (Action<float, float> h in Frame.GetInvocationList()) Guard(() => h(Time.deltaTime, (float)Time.udt));
             Object.ApplyDestroys();
             Input.End();
             inFrame = false;
@@ -60,7 +57,7 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
-        // During a frame the scene changes at its end.
+        // Destroys what is not DontDestroyOnLoad, then builds the scene; during a frame, at its end.
         internal static void LoadScene(string name)
         {
             if (inFrame) nextScene = name;
@@ -84,50 +81,37 @@ namespace UnityEngine
         {
             if (!target.activeInHierarchy) return false;
             bool hit = false;
-            PointerEventData e = new PointerEventData { position = Input.mousePosition };
             foreach (Component c in target.comps.ToArray())
             {
                 if (c is Button b) { if (b.enabled && b.interactable) { hit = true; Guard(b.onClick.Invoke); } }
-                else if (c is IPointerClickHandler h) { hit = true; Guard(() => h.OnPointerClick(e)); }
+                else if (c is IPointerClickHandler h) { hit = true; Guard(() => h.OnPointerClick(new PointerEventData())); }
             }
             return hit;
         }
 
-        public static bool BeginDrag(GameObject target, Vector2 position)
+        public static void BeginDrag(GameObject target, Vector2 position)
         {
             lastDrag = position;
-            return Send<IBeginDragHandler>(target, position, (h, e) => h.OnBeginDrag(e));
+            Send<IBeginDragHandler>(target, position, (h, e) => h.OnBeginDrag(e));
         }
 
-        public static bool Drag(GameObject target, Vector2 position) => Send<IDragHandler>(target, position, (h, e) => h.OnDrag(e));
-        public static bool EndDrag(GameObject target, Vector2 position) => Send<IEndDragHandler>(target, position, (h, e) => h.OnEndDrag(e));
+        public static void Drag(GameObject target, Vector2 position) => Send<IDragHandler>(target, position, (h, e) => h.OnDrag(e));
+        public static void EndDrag(GameObject target, Vector2 position) => Send<IEndDragHandler>(target, position, (h, e) => h.OnEndDrag(e));
 
-        // To the handlers on the object, else on its nearest parent that has one.
-        static bool Send<T>(GameObject target, Vector2 p, Action<T, PointerEventData> call)
+        // To the handlers on the object; delta is the move since the last drag event.
+        static void Send<T>(GameObject target, Vector2 p, Action<T, PointerEventData> call)
         {
             PointerEventData e = new PointerEventData { position = p, delta = p - lastDrag };
             lastDrag = p;
-            for (Transform t = target.transform; !(t is null); t = t.parent)
-            {
-                bool hit = false;
-                foreach (Component c in t.go.comps.ToArray()) if (c is T h) { hit = true; Guard(() => call(h, e)); }
-                if (hit) return true;
-            }
-            return false;
+            foreach (Component c in target.comps.ToArray()) if (c is T h) Guard(() => call(h, e));
         }
 
         // OnCollisionEnter2D on both; each gets the other and the other's velocity minus its own.
         public static void Collide(GameObject a, GameObject b)
         {
-            Vector2 va = Velocity(a), vb = Velocity(b);
-            a.SendMessage("OnCollisionEnter2D", new Collision2D(b, vb - va));
-            b.SendMessage("OnCollisionEnter2D", new Collision2D(a, va - vb));
-        }
-
-        static Vector2 Velocity(GameObject g)
-        {
-            Rigidbody2D r = g.GetComponent<Rigidbody2D>();
-            return r ? r.velocity : Vector2.zero;
+            Vector2 va = a.GetComponent<Rigidbody2D>()?.velocity ?? default, vb = b.GetComponent<Rigidbody2D>()?.velocity ?? default;
+            a.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = b, relativeVelocity = vb - va });
+            b.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a, relativeVelocity = va - vb });
         }
 
         public static void Pause(bool paused)
@@ -139,27 +123,6 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (MonoBehaviour b in MonoBehaviour.all.ToArray()) if (b.on) b.Call("OnApplicationQuit");
-        }
-
-        // Destroys everything, time scale 1, PlayerPrefs reloaded from disk.
-        public static void Reset()
-        {
-            // OnDestroy may create objects (singletons); a few rounds catch them.
-            for (int i = 0; i < 5 && GameObject.roots.Count > 0; i++)
-                foreach (GameObject g in GameObject.roots.ToArray()) Object.DestroyNow(g);
-            GameObject.roots.Clear();
-            Object.doomed.Clear();
-            MonoBehaviour.all.Clear();
-            MonoBehaviour.routines.Clear();
-            MonoBehaviour.invokes.Clear();
-            Resources.cache.Clear();
-            Time.timeScale = 1;
-            PlayerPrefs.d = null;
-            Input.pDown = Input.pUp = false;
-            Input.End();
-            Input.held = false;
-            nextScene = null;
-            Resetting?.Invoke();
         }
 
         internal static void Guard(Action a)
@@ -174,15 +137,14 @@ namespace UnityEngine
         internal static double t, ut, dt, udt;
         public static float timeScale { get; set; } = 1;
         public static float deltaTime => (float)dt;
-        public static float unscaledDeltaTime => (float)udt;
-        public static float time => (float)t;
         public static float realtimeSinceStartup => (float)ut;
     }
 
     // Button 0 is the touch of Engine.TouchDown/Move/Up; Down and Up last one frame.
     public static class Input
     {
-        internal static bool down, held, up, pDown, pUp;
+        internal static bool pDown, pUp;
+        static bool down, held, up;
         internal static Vector3 pos, pPos;
         public static bool multiTouchEnabled { get; set; }
         public static Vector3 mousePosition => pos;
@@ -208,7 +170,7 @@ namespace UnityEngine
         public static Resolution currentResolution => new Resolution { width = width, height = height };
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -219,16 +181,8 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         // $CNB_DATA_DIR, else <temp>/CNB.
-        public static string persistentDataPath
-        {
-            get
-            {
-                string d = Environment.GetEnvironmentVariable("CNB_DATA_DIR");
-                if (string.IsNullOrEmpty(d)) d = Path.Combine(Path.GetTempPath(), "CNB");
-                Directory.CreateDirectory(d);
-                return d;
-            }
-        }
+        public static string persistentDataPath =>
+            Directory.CreateDirectory(Environment.GetEnvironmentVariable("CNB_DATA_DIR") ?? Path.Combine(Path.GetTempPath(), "CNB")).FullName;
 
         public static void OpenURL(string url)
         {
@@ -240,7 +194,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 
         public static void LogError(object message)
         {
@@ -252,23 +205,11 @@ namespace UnityEngine
     // In memory; Save() writes <persistentDataPath>/PlayerPrefs.json, read on first use.
     public static class PlayerPrefs
     {
-        internal static Dictionary<string, string> d;
+        static Dictionary<string, string> d;
         static string FileName => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        static Dictionary<string, string> D
-        {
-            get
-            {
-                if (d != null) return d;
-                d = new Dictionary<string, string>();
-                if (File.Exists(FileName))
-                {
-                    JsonData j = JsonMapper.ToObject(File.ReadAllText(FileName));
-                    foreach (string k in j.Keys) d[k] = (string)j[k];
-                }
-                return d;
-            }
-        }
+        static Dictionary<string, string> D => d ??= File.Exists(FileName)
+            ? JsonMapper.ToObject<Dictionary<string, string>>(File.ReadAllText(FileName)) : new Dictionary<string, string>();
 
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) => D[key] = value ?? "";

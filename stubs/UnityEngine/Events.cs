@@ -1,17 +1,16 @@
 // Stand-in for UnityEngine (engine): UnityEvent and the EventSystems handler interfaces.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    // A call wired in a prefab: method (no arguments) by name on target.
+    // A call wired in a prefab: a script's method (no arguments) by name.
     [Serializable]
     internal class PersistentCall
     {
-        public UnityEngine.Object target;
+        public MonoBehaviour target;
         public string method;
     }
 
@@ -19,22 +18,14 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
-        [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
+        [NonSerialized] List<UnityAction> calls;
 
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
 
         // Persistent calls first, then runtime listeners, as Unity does.
         public void Invoke()
         {
-            foreach (PersistentCall p in persistentCalls.ToArray())
-            {
-                if (p.target == null) continue;
-                for (Type t = p.target.GetType(); t != null; t = t.BaseType)
-                {
-                    MethodInfo m = t.GetMethod(p.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                    if (m != null) { m.Invoke(p.target, null); break; }
-                }
-            }
+            foreach (PersistentCall p in persistentCalls.ToArray()) if (p.target) p.target.Call(p.method);
             if (calls != null) foreach (UnityAction a in calls.ToArray()) a();
         }
     }
@@ -44,8 +35,7 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
+        public Vector2 position, delta;
     }
 
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => string.Format("({0:F1}, {1:F1})", x, y);
     }
 
     public struct Vector3
@@ -34,14 +33,12 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
     }
 
     public struct Quaternion
     {
         public float x, y, z, w;
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        public static Quaternion identity => new Quaternion { w = 1 };
     }
 
     public struct Color
@@ -55,14 +52,12 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
         public static Rect zero => new Rect();
     }
 
     public struct Resolution
     {
-        public int width { get; set; }
-        public int height { get; set; }
+        public int width, height;
     }
 
     public static class Mathf
@@ -78,7 +73,7 @@ namespace UnityEngine
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Max(params float[] values)
         {
-            float m = values.Length > 0 ? values[0] : 0;
+            float m = values[0];
             foreach (float v in values) if (v > m) m = v;
             return m;
         }
@@ -91,24 +86,12 @@ namespace UnityEngine
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
 
-        // Critically damped spring towards target, speed limited to maxSpeed.
+        // Critically damped spring (frequency 2/smoothTime), solved exactly; the caller's maxSpeed is infinite.
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
-            smoothTime = Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime, x = omega * deltaTime;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float goal = target, maxChange = maxSpeed * smoothTime;
-            float change = Clamp(current - target, -maxChange, maxChange);
-            target = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
-            if (goal - current > 0f == output > goal)
-            {
-                output = goal;
-                currentVelocity = 0;
-            }
-            return output;
+            float w = 2 / Max(1e-4f, smoothTime), a = current - target, b = currentVelocity + w * a, e = (float)Math.Exp(-w * deltaTime);
+            currentVelocity = (b - w * (a + b * deltaTime)) * e;
+            return target + (a + b * deltaTime) * e;
         }
     }
 

@@ -9,15 +9,15 @@ namespace UnityEngine
     public class Object
     {
         internal const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        internal static readonly List<Object> doomed = new List<Object>();
+        static readonly List<Object> doomed = new List<Object>();
         static readonly object Skip = new object();
         internal string n;
         internal bool destroyed, dying;
 
         public string name
         {
-            get { return this is Component c && !(c.go is null) ? c.go.n : n; }
-            set { if (this is Component c && !(c.go is null)) c.go.n = value; else n = value; }
+            get => this is Component c ? c.go.n : n;
+            set { if (this is Component c) c.go.n = value; else n = value; }
         }
 
         // Unity's rule: a destroyed object equals null and is false.
@@ -35,8 +35,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject g = target as GameObject ?? (target as Component)?.go;
-            if (g is null) return;
+            GameObject g = target as GameObject ?? ((Component)target).go;
             while (!(g.rt.p is null)) g = g.rt.p.go;
             g.keep = true;
         }
@@ -71,7 +70,6 @@ namespace UnityEngine
             }
             else if (o is Component c)
             {
-                if (c is Transform) return;
                 if (c is MonoBehaviour b) { b.Sleep(); if (b.awoken) b.Call("OnDestroy"); }
                 c.go.comps.Remove(c);
                 c.destroyed = true;
@@ -82,7 +80,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
 
-        // Deep copy of the hierarchy; references into it are remapped to the copy.
+        // Deep copy of the hierarchy; references into it are remapped to the copy. Every caller keeps the local position.
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             GameObject s = original as GameObject ?? (original as Component).go;
@@ -95,7 +93,6 @@ namespace UnityEngine
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, c.GetType(), map);
             d.n = s.n + "(Clone)";
             d.rt.SetParent(parent, false);
-            if (worldPositionStays) d.rt.position = s.rt.position;
             if (parent is null || parent.go.live)
             {
                 d.MakeLive();
@@ -115,8 +112,6 @@ namespace UnityEngine
             b.localScale = a.localScale;
             b.localEulerAngles = a.localEulerAngles;
             b.sizeDelta = a.sizeDelta;
-            b.anchorMin = a.anchorMin;
-            b.anchorMax = a.anchorMax;
             foreach (Component c in s.comps)
             {
                 if (c is Transform) continue;
@@ -180,7 +175,7 @@ namespace UnityEngine
         // live: in the scene (not a prefab template); keep: DontDestroyOnLoad.
         internal bool act = true, live, keep;
 
-        public GameObject(string name = "New Game Object")
+        public GameObject(string name)
         {
             n = name;
             rt = new RectTransform { go = this };
@@ -299,7 +294,7 @@ namespace UnityEngine
 
         public bool enabled
         {
-            get { return en; }
+            get => en;
             set
             {
                 if (en == value) return;
@@ -309,7 +304,7 @@ namespace UnityEngine
         }
     }
 
-    // Plain: world position = parent world position + local position; rotation is stored (about z for localRotation).
+    // Plain: world position = parent world position + local position; rotations are set about z only.
     public class Transform : Component
     {
         internal Transform p;
@@ -324,27 +319,21 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return p is null ? localPosition : p.position + localPosition; }
+            get => p is null ? localPosition : p.position + localPosition;
             set { localPosition = p is null ? value : value - p.position; }
         }
 
-        public Quaternion localRotation
-        {
-            get { double r = localEulerAngles.z * Math.PI / 360; return new Quaternion(0, 0, (float)Math.Sin(r), (float)Math.Cos(r)); }
-            set { localEulerAngles = new Vector3(0, 0, (float)(Math.Atan2(value.z, value.w) * 360 / Math.PI)); }
-        }
+        public Quaternion localRotation { set { localEulerAngles = new Vector3(0, 0, (float)(Math.Atan2(value.z, value.w) * 360 / Math.PI)); } }
+        public Quaternion rotation { set { localRotation = value; } }
 
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-
-        public void SetParent(Transform parent, bool worldPositionStays = true)
+        // The local position stays: every caller passes false.
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
-            Vector3 w = position;
             bool was = go.activeInHierarchy;
             Detach();
             p = parent;
             if (!(parent is null)) parent.kids.Add(this);
             else if (go.live) GameObject.roots.Add(go);
-            if (worldPositionStays) position = w;
             if (was != go.activeInHierarchy) go.Propagate(!was);
         }
 
@@ -360,30 +349,29 @@ namespace UnityEngine
     {
         public Vector2 anchoredPosition
         {
-            get { return localPosition; }
+            get => localPosition;
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMin { get; set; }
+        public Vector2 anchorMax { get; set; }
     }
 
-    public class YieldInstruction { }
-    public class AsyncOperation : YieldInstruction { }
+    public class AsyncOperation { }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float s;
-        public WaitForSeconds(float seconds) { s = seconds; }
+        public WaitForSeconds(float seconds) => s = seconds;
     }
 
     public class WaitForSecondsRealtime
     {
         internal readonly float s;
-        public WaitForSecondsRealtime(float time) { s = time; }
+        public WaitForSecondsRealtime(float time) => s = time;
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
@@ -422,8 +410,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal static readonly List<MonoBehaviour> all = new List<MonoBehaviour>();
-        internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<(MonoBehaviour b, string m, double at)> invokes = new List<(MonoBehaviour, string, double)>();
+        static readonly List<Coroutine> routines = new List<Coroutine>();
+        static readonly List<(MonoBehaviour b, string m, double at)> invokes = new List<(MonoBehaviour, string, double)>();
         static readonly Dictionary<(Type, string, Type), (MethodInfo, int)> methods = new Dictionary<(Type, string, Type), (MethodInfo, int)>();
         internal bool awoken, on, started;
 

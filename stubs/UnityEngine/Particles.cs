@@ -17,13 +17,13 @@ namespace UnityEngine
 
         public struct MainModule
         {
-            public MinMaxCurve startLifetime { get; set; }
-            public float simulationSpeed { get; set; }
+            public MinMaxCurve startLifetime;
+            public float simulationSpeed;
         }
 
         public struct ShapeModule
         {
-            public float radius { get; set; }
+            public float radius;
         }
 
         public struct EmissionModule
@@ -33,14 +33,13 @@ namespace UnityEngine
 
         public struct LimitVelocityOverLifetimeModule
         {
-            public MinMaxCurve limitY { get; set; }
+            public MinMaxCurve limitY;
         }
 
         public struct MinMaxCurve
         {
-            public AnimationCurve curve { get; set; }
-            public float constantMin { get; set; }
-            public float constantMax { get; set; }
+            public AnimationCurve curve;
+            public float constantMin, constantMax;
         }
 
         public struct Burst

@@ -8,21 +8,13 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-        Vector2 v;
-        float g = 1;
 
-        static Rigidbody2D()
-        {
-            Engine.Frame += (dt, udt) => Step(dt);
-            Engine.Resetting += bodies.Clear;
-        }
+        static Rigidbody2D() => Engine.Frame += (dt, udt) => Step(dt);
 
-        public Rigidbody2D() => Track();
+        public Rigidbody2D() => bodies.Add(this);
 
-        void Track() { if (!bodies.Contains(this)) bodies.Add(this); }
-
-        public Vector2 velocity { get { return v; } set { v = value; Track(); } }
-        public float gravityScale { get { return g; } set { g = value; Track(); } }
+        public Vector2 velocity { get; set; }
+        public float gravityScale { get; set; } = 1;
         public float drag { get; set; }
         public float angularVelocity { get; set; }
         public float mass { get; set; } = 1;
@@ -30,14 +22,14 @@ namespace UnityEngine
         static void Step(float dt)
         {
             if (dt <= 0) return;
-            for (int i = bodies.Count - 1; i >= 0; i--)
+            bodies.RemoveAll(b => b == null);
+            foreach (Rigidbody2D b in bodies)
             {
-                Rigidbody2D b = bodies[i];
-                if (b == null) { bodies.RemoveAt(i); continue; }
                 if (!b.gameObject.activeInHierarchy) continue;
-                b.v.y -= 9.81f * b.g * dt;
-                b.v *= 1f / (1f + b.drag * dt);
-                b.transform.localPosition += (Vector3)(b.v * (100 * dt));
+                Vector2 v = b.velocity;
+                v.y -= 9.81f * b.gravityScale * dt;
+                b.velocity = v *= 1f / (1f + b.drag * dt);
+                b.transform.localPosition += (Vector3)(v * (100 * dt));
             }
         }
     }
@@ -51,13 +43,7 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collision2D(GameObject other, Vector2 relativeVelocity)
-        {
-            gameObject = other;
-            this.relativeVelocity = relativeVelocity;
-        }
-
-        public GameObject gameObject { get; }
-        public Vector2 relativeVelocity { get; }
+        public GameObject gameObject { get; internal set; }
+        public Vector2 relativeVelocity { get; internal set; }
     }
 }

@@ -12,8 +12,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
         // <base>/Resources/<path>.json -> a template GameObject outside the scene; <path>.csv -> TextAsset.
         public static Object Load(string path)
@@ -21,28 +20,28 @@ namespace UnityEngine
             if (cache.TryGetValue(path, out Object o)) return o;
             string f = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             if (File.Exists(f + ".csv")) return cache[path] = new TextAsset(File.ReadAllText(f + ".csv")) { name = Path.GetFileName(path) };
-            if (!File.Exists(f + ".json")) { Debug.LogWarning("Resources.Load: nothing at " + path); return null; }
-            List<KeyValuePair<object, JsonData>> todo = new List<KeyValuePair<object, JsonData>>();
+            if (!File.Exists(f + ".json")) { Debug.Log("Resources.Load: nothing at " + path); return null; }
+            List<(object, JsonData)> todo = new List<(object, JsonData)>();
             GameObject.building++;
             try
             {
                 GameObject g = Node(JsonMapper.ToObject(File.ReadAllText(f + ".json")), null, todo, Path.GetFileName(path));
                 cache[path] = g;
-                foreach (KeyValuePair<object, JsonData> kv in todo) Set(kv.Key, kv.Value, g);
+                foreach ((object c, JsonData j) in todo) Set(c, j, g);
                 return g;
             }
-            catch (Exception e) { cache.Remove(path); throw new Exception("Prefab " + path + ": " + e.Message, e); }
+            catch (Exception e) { throw new Exception("Prefab " + path + ": " + e.Message, e); }
             finally { GameObject.building--; }
         }
 
-        static GameObject Node(JsonData j, Transform parent, List<KeyValuePair<object, JsonData>> todo, string name)
+        static GameObject Node(JsonData j, Transform parent, List<(object, JsonData)> todo, string name)
         {
             GameObject g = new GameObject(j.ContainsKey("name") ? (string)j["name"] : name);
             if (j.ContainsKey("active")) g.act = (bool)j["active"];
             g.rt.SetParent(parent, false);
             JsonData a = j.ContainsKey("components") ? j["components"] : null;
             for (int i = 0; a != null && i < a.Count; i++)
-                todo.Add(new KeyValuePair<object, JsonData>(g.AddComponent(FindType((string)a[i]["type"])), a[i]));
+                todo.Add((g.AddComponent(FindType((string)a[i]["type"])), a[i]));
             a = j.ContainsKey("children") ? j["children"] : null;
             for (int i = 0; a != null && i < a.Count; i++) Node(a[i], g.rt, todo, "GameObject");
             return g;
@@ -50,13 +49,9 @@ namespace UnityEngine
 
         static Type FindType(string name)
         {
-            if (!types.TryGetValue(name, out Type t))
-            {
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                    if ((t = a.GetType(name)) != null) break;
-                types[name] = t ?? throw new Exception("unknown type " + name);
-            }
-            return t;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                if (a.GetType(name) is Type t) return t;
+            throw new Exception("unknown type " + name);
         }
 
         // Each key but "type" sets the field or property of that name (any visibility, base types too).
@@ -84,9 +79,8 @@ namespace UnityEngine
         {
             for (int i = 0; i < v.Count; i++)
             {
-                GameObject g = At(root, (string)v[i]["target"]);
-                Object target = v[i].ContainsKey("component") ? g.Comp(FindType((string)v[i]["component"])) : g;
-                ev.persistentCalls.Add(new PersistentCall { target = target ?? throw new Exception("no " + v[i]["component"] + " at " + v[i]["target"]), method = (string)v[i]["method"] });
+                Component c = At(root, (string)v[i]["target"]).Comp(FindType((string)v[i]["component"]));
+                ev.persistentCalls.Add(new PersistentCall { target = (MonoBehaviour)c ?? throw new Exception("no " + v[i]["component"] + " at " + v[i]["target"]), method = (string)v[i]["method"] });
             }
         }
 

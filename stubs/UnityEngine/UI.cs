@@ -15,9 +15,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        [SerializeField] float m_FillAmount = 1;
+        float fill = 1;
         // Clamped to 0..1 as in Unity; NaN passes.
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = value < 0 ? 0 : value > 1 ? 1 : value; }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
     public class Text : MaskableGraphic
@@ -33,8 +33,7 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    // Horizontal only, no inertia: a drag moves horizontalNormalizedPosition by its delta over the
-    // content's overhang (content width minus the view's), and the content is placed for it.
+    // Horizontal, no inertia: a drag moves the normalized position by its delta over the content's overhang.
     public class ScrollRect : MonoBehaviour, EventSystems.IDragHandler
     {
         public RectTransform content;
@@ -46,8 +45,7 @@ namespace UnityEngine.UI
         void LateUpdate() => content.anchoredPosition = new Vector2(-horizontalNormalizedPosition * Overhang, content.anchoredPosition.y);
     }
 
-    // The active children in a row `spacing` apart, the first at the origin; the content is as wide
-    // as its parent plus the row (as if padded by half the parent's width at both ends).
+    // Active children in a row `spacing` apart from the origin; the content is its parent's width plus the row.
     public class HorizontalLayoutGroup : MonoBehaviour
     {
         public float spacing;
@@ -66,7 +64,7 @@ namespace UnityEngine.UI
 
     public class Outline : BaseMeshEffect
     {
-        public Color effectColor = new Color(0, 0, 0, 0.5f);
+        public Color effectColor;
     }
 }
 
@@ -79,13 +77,11 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
-        // Screen point in pixels, (0,0) bottom-left; world (0,0) is the screen centre; the rect is sizeDelta around the world position (pivot = centre).
+        // Screen pixels, (0,0) bottom-left; world (0,0) is the screen centre; the rect is sizeDelta centred on its world position.
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
             Vector3 c = rect.position;
-            float dx = screenPoint.x - Screen.width / 2f - c.x, dy = screenPoint.y - Screen.height / 2f - c.y;
-            Vector2 s = rect.sizeDelta;
-            return dx * 2 >= -s.x && dx * 2 <= s.x && dy * 2 >= -s.y && dy * 2 <= s.y;
+            return Mathf.Abs(screenPoint.x - Screen.width / 2f - c.x) * 2 <= rect.sizeDelta.x && Mathf.Abs(screenPoint.y - Screen.height / 2f - c.y) * 2 <= rect.sizeDelta.y;
         }
     }
 }
