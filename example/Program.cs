@@ -20,6 +20,7 @@ public static class CNBScenes
 	// The loading scene: a root with CNBGameSetUp and the loading view.
 	public static void BuildLoading()
 	{
+		Console.WriteLine("[example] scene " + Loading);
 		new GameObject("CNBGameSetUp").AddComponent<CNBRoot.CNBGameSetUp>();
 		UnityEngine.Object.Instantiate((GameObject)Resources.Load("Prefabs/Views/CNBLoadingView"));
 	}
@@ -27,6 +28,7 @@ public static class CNBScenes
 	// The main scene: CNBLaunch, the game controller on a RectTransform and the transition mask.
 	public static void BuildMain()
 	{
+		Console.WriteLine("[example] scene " + Main);
 		new GameObject("CNBGameController").AddComponent<CNBGame.CNBGameController>();
 		UnityEngine.Object.Instantiate((GameObject)Resources.Load("Prefabs/Views/CNBTransitionMask"));
 		new GameObject("CNBLaunch").AddComponent<CNBRoot.CNBLaunch>();
