@@ -49,5 +49,9 @@ public class StoreTests : GameTest
 		Assert.NotNull(WindowManagerV2.GetView("CNBMaskView", 4));
 		Engine.Run(1.1f);
 		Assert.Null(WindowManagerV2.GetView("CNBMaskView", 4));
+		// The home screen's copy of the cart follows at once.
+		Transform holder = GameUIUtils.CollectAllGameObjects(WindowManager.GetView("HomeView/CNBHomeView"))["GunCarriageHolder"].transform;
+		Assert.Equal(1, holder.childCount);
+		Assert.Equal("CNBGunCarriageModel203(Clone)", holder.GetChild(0).name);
 	}
 }

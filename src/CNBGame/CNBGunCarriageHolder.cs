@@ -18,6 +18,12 @@ namespace CNBGame
 			this.OnCannonSkinChange();
 			// Color is set after the skin is built, since before that there is no model to color.
 			this.ChangeGunCarriageColor(CNBGameDataSetting.AfterBrickHitGunCarriageNormalColor, true);
+			NotificationCenter.DefaultCenter.AddObserver(this, CNBGameNotificationConst.OnCannonSkinChange);
+		}
+
+		private void OnDestroy()
+		{
+			NotificationCenter.DefaultCenter.RemoveObserver(this, CNBGameNotificationConst.OnCannonSkinChange);
 		}
 
 		public void ChangeGunCarriageColor(Color changeColor, bool needChangeImmediately = true)
