@@ -9,6 +9,7 @@ using Xunit;
 public class PackageStoreSettingsTests : GameTest
 {
 	static GameObject CoinUI => Views.Child(WindowManagerV2.GetView("CNBUserPackageView", 0), "Content/Coin/CoinUI");
+	static GameObject DiamondAdd => Views.Child(WindowManagerV2.GetView("CNBUserPackageView", 0), "Content/Diamond/Add");
 
 	[Fact]
 	public void CoinsAddedInPlayUpdateTheCounterAndTheEleventhIconTapOpensTheDebugView()
@@ -36,11 +37,12 @@ public class PackageStoreSettingsTests : GameTest
 	{
 		int coins = CNBDataMananger.Instance.Coin;
 		EventLogger.Instance.Events.Clear();
-		// The plus button opens the store scrolled to the coin packs.
-		Assert.True(Engine.Click(CoinUI));
+		// The diamond "+" opens the store; inside it both "+" buttons hide.
+		Assert.True(Engine.Click(DiamondAdd));
 		Engine.Run(0.5f);
 		GameObject store = WindowManager.GetView("StoreView/CNBDiamondStoreView");
-		Assert.Equal(600, Views.Child(store, "Scroll/Content").GetComponent<RectTransform>().anchoredPosition.y);
+		Assert.False(CoinUI.GetComponent<Button>().interactable);
+		Assert.False(DiamondAdd.activeSelf);
 		GameObject pack = Views.Child(store, "Scroll/Content/Coins").transform.GetChild(0).gameObject;
 		Views.Tap(pack, "Buy");
 		Assert.Equal(coins, CNBDataMananger.Instance.Coin);
@@ -50,6 +52,16 @@ public class PackageStoreSettingsTests : GameTest
 		Views.Tap(pack, "Buy");
 		Assert.Equal(coins + int.Parse(Views.Text(pack, "Count")), CNBDataMananger.Instance.Coin);
 		Assert.Contains(EventLogger.Instance.Events, e => e.StartsWith("LogEvent(purchase, verified"));
+
+		// Back shows both again; the coin "+" opens the store scrolled to the coin packs.
+		Views.Tap(store, "Back", 0.5f);
+		Assert.True(CoinUI.GetComponent<Button>().interactable);
+		Assert.True(DiamondAdd.activeSelf);
+		Assert.True(Engine.Click(CoinUI));
+		Engine.Run(0.5f);
+		store = WindowManager.GetView("StoreView/CNBDiamondStoreView");
+		Assert.Equal(600, Views.Child(store, "Scroll/Content").GetComponent<RectTransform>().anchoredPosition.y);
+		Assert.False(DiamondAdd.activeSelf);
 	}
 
 	[Fact]

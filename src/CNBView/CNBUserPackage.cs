@@ -41,7 +41,7 @@ namespace CNBView
             diamondAdd.onClick.AddListener(() =>
             {
                 Singleton<EventLogger>.Instance.LogEvent("main_scene", "click", "add_diamonds");
-                CNBTransitionMask.Instance.PlayOnce(() => CNBTopWindow.Instance.ShowView("StoreView/CNBDiamondStoreView"));
+                CNBTransitionMask.Instance.PlayOnce(() => CNBTopWindow.Instance.ShowView("StoreView/CNBDiamondStoreView"), () => PostAddButtonState(this, false));
             });
         }
 
