@@ -23,14 +23,27 @@ public class GameOverTests : GameTest
 		Crash(CNBDataMananger.Instance.continueDiamondCost);
 		Assert.Equal(CNBGameStatus.Wait, Game.Status);
 		Assert.Equal(0, Time.timeScale);
-		Views.Tap(WindowManager.GetView("CNBContinueView"), "Diamond");
+		Assert.True(Engine.Click(Views.Child(WindowManager.GetView("CNBContinueView"), "Diamond")));
+		// The cannon is hidden 0.15 s and shown 0.1 s, 16 times, and is left shown.
+		CanvasGroup cannon = CNBGunCarriage.Instance.transform.GetChild(0).GetComponent<CanvasGroup>();
+		int changes = 0;
+		for (int i = 0; i < 270; i++)
+		{
+			float alpha = cannon.alpha;
+			Engine.Step();
+			Assert.True(cannon.alpha == 0 || cannon.alpha == 1);
+			changes += cannon.alpha == alpha ? 0 : 1;
+			if (i == 210)
+			{
+				Assert.Equal(CNBGameController.CNBGunCarriageInvincibleLayer, Game.Cart.layer);
+			}
+		}
+		Assert.Equal(32, changes);
 		Assert.Equal(0, CNBDataMananger.Instance.Diamond);
 		Assert.Null(WindowManager.GetView("CNBContinueView"));
 		Assert.Equal(CNBGameStatus.Gaming, Game.Status);
 		Assert.Equal(1, Time.timeScale);
-		Engine.Run(3.5f);
-		Assert.Equal(CNBGameController.CNBGunCarriageInvincibleLayer, Game.Cart.layer);
-		Engine.Run(1f);
+		Assert.Equal(1, cannon.alpha);
 		Assert.Equal(CNBGameController.CNBGunCarriageLayer, Game.Cart.layer);
 		Game.BackHome();
 
@@ -70,6 +83,8 @@ public class GameOverTests : GameTest
 	public void PauseAndResume()
 	{
 		Game.StartRound();
+		// The flash over the progress bar is clear until a level fills.
+		Assert.Equal(0f, Views.Child(WindowManager.GetView("CNBScoreView"), "Process/Flash").GetComponent<UnityEngine.UI.Image>().color.a);
 		GameObject widget = Views.Child(WindowManager.GetView("CNBScoreView"), "PauseWidget");
 		Vector3 shown = widget.transform.localPosition;
 		Views.Tap(widget, "PauseIcon", 0.5f);

@@ -2,6 +2,7 @@ using System;
 using CNBData;
 using CNBGame;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("Game")]
@@ -46,7 +47,16 @@ public class RoundTests : GameTest
 			Engine.Step();
 		}
 		Engine.TouchUp(Finger);
-		Engine.Run(1.5f);
+		// The full bar flashes: the flash rises to 0.9 and falls back to clear.
+		Image flash = Views.Child(scoreView, "Process/Flash").GetComponent<Image>();
+		float peak = 0;
+		for (int i = 0; i < 90; i++)
+		{
+			Engine.Step();
+			peak = Mathf.Max(peak, flash.color.a);
+		}
+		Assert.Equal(0.9f, peak, 2);
+		Assert.Equal(0f, flash.color.a);
 		Assert.Equal(CNBGameStatus.UpGrade, Game.Status);
 		Assert.Equal(2, CNBGameData.Instance.GameLevel);
 		Assert.Equal(pickUp, Controller.CurCoin > 0);

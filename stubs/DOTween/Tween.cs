@@ -21,7 +21,8 @@ namespace DG.Tweening
         internal abstract void Start();
         // p: time inside a loop (0..duration); back: a Yoyo loop running backwards.
         internal abstract void Render(float p, bool back);
-        internal virtual void Rewind() => Render(0, false);
+        // To the start values, zero-length tweens included.
+        internal abstract void Rewind();
         internal virtual void NewLoop() { }
 
         internal float Full => duration * (loops < 0 ? 1 : loops);
@@ -118,6 +119,7 @@ namespace DG.Tweening
 
         internal override void Start() => apply = setup(false);
         internal override void Render(float p, bool back) => apply(K(p, back));
+        internal override void Rewind() => apply(0);
 
         internal static Tweener Make<T>(object target, float duration, DOGetter<T> get, DOSetter<T> set, T end, Func<T, T, float, T> lerp) => new Tweener
         {
@@ -180,7 +182,7 @@ namespace DG.Tweening
 
         internal override void Start() => items = items.OrderBy(i => i.at).ToList();
 
-        // Children are set only once reached, and only when their own time changes; callbacks fire going forward.
+        // Children are set only once reached in this loop, and only when their own time changes; callbacks fire going forward.
         internal override void Render(float p, bool back)
         {
             float s = K(p, back) * duration;
@@ -191,7 +193,7 @@ namespace DG.Tweening
                 {
                     if (!back && !i.fired && s >= i.at) { i.fired = true; Call(i.cb); }
                 }
-                else if (!i.t.killed && (s >= i.at || i.t.started))
+                else if (!i.t.killed && (s >= i.at || i.last >= 0))
                 {
                     float l = Math.Min(Math.Max(s - i.at, 0), i.t.Full);
                     if (l == i.last) continue;
@@ -208,7 +210,8 @@ namespace DG.Tweening
             {
                 Item i = items[j];
                 i.fired = false;
-                if (i.t != null && i.t.started && !i.t.killed) { i.last = 0; i.t.Goto(0); }
+                i.last = -1;
+                i.t?.Restart();
             }
         }
 
