@@ -33,7 +33,9 @@ public class HomePopUpTests : GameTest
 
 		Assert.True(game.HasShowSpinGuide);
 		Assert.Null(Top("CNBCannonGuideView"));
+		// Each guide leads on to a view; the next pop-up waits until it has closed.
 		Views.Tap(Top("CNBSpinGuideView"), "LuckySpin", 1);
+		Assert.Null(Top("CNBCannonGuideView"));
 		Views.Tap(WindowManager.GetView("Spin/CNBSpinView"), "Close", 1);
 
 		GameObject cannonGuide = Top("CNBCannonGuideView");
@@ -44,7 +46,8 @@ public class HomePopUpTests : GameTest
 		Assert.False(mask.IsRaycastLocationValid(new Vector2(540 + 440, 960 + 740), null));
 		Assert.True(mask.IsRaycastLocationValid(new Vector2(540, 960), null));
 		Views.Tap(cannonGuide, "CannonStoreBG", 1);
-		Assert.NotNull(WindowManager.GetView("StoreView/CNBStoreView"));
+		Assert.Null(WindowManager.GetView("CNBUnlockMapView"));
+		Views.Tap(WindowManager.GetView("StoreView/CNBStoreView"), "Back", 1);
 
 		Assert.Null(Top("CNBOfflineBonusView"));
 		Views.Tap(WindowManager.GetView("CNBUnlockMapView"), "Ok", 1);

@@ -11,6 +11,14 @@ namespace CNBRoot {
         [SerializeField]
         private Image mask = null;
 
+        /// <summary>
+        /// True while PlayOnce covers the screen, also before the view it swaps in is there.
+        /// </summary>
+        public bool IsPlaying
+        {
+            get { return mask != null && mask.gameObject.activeSelf; }
+        }
+
         public void InView()
         {
             // Shrinks the mask to 0 over 0.3 s, uncovering the view.

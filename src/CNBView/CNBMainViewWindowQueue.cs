@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CNBData;
+using CNBRoot;
 using CNBWindow;
 using UnityEngine;
 
@@ -16,12 +17,15 @@ namespace CNBView
 
     /// <summary>
     /// Home-screen pop-ups, opened one at a time in the order queued: the next one opens once
-    /// the last one has closed. Leaving the home screen drops what is left.
+    /// the last one has closed and the home screen is in front again (a guide leads on to
+    /// another view). Leaving the home screen drops what is left.
     /// </summary>
     public class CNBMainViewWindowQueue : MonoSingleton<CNBMainViewWindowQueue>
     {
         private readonly Queue<WindowType> _queue = new Queue<WindowType>();
         private GameObject _current;
+        // Views in the home screen's layer when the queue began; more means one is over it.
+        private int _homeLayerViews;
 
         public void EnQueue(WindowType type)
         {
@@ -30,6 +34,7 @@ namespace CNBView
 
         public void OpenViewInQueue()
         {
+            _homeLayerViews = WindowManager.GetView("HomeView/CNBHomeView").transform.parent.childCount;
             OpenNext();
         }
 
@@ -47,9 +52,14 @@ namespace CNBView
         {
             while (_current == null)
             {
-                if (_queue.Count == 0 || !WindowManager.GetView("HomeView/CNBHomeView"))
+                GameObject home = WindowManager.GetView("HomeView/CNBHomeView");
+                if (_queue.Count == 0 || !home)
                 {
                     _queue.Clear();
+                    return;
+                }
+                if (CNBTransitionMask.Instance.IsPlaying || home.transform.parent.childCount > _homeLayerViews)
+                {
                     return;
                 }
                 _current = Open(_queue.Dequeue());
