@@ -17,24 +17,31 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
-	public void NoNetworkShowsTheDialogAndClosingItRunsSetupAgain()
+	public void StartWithNoNetworkShowsTheDialogUntilTheNetworkIsBack()
 	{
-		GameObject loading = Object.Instantiate((GameObject)Resources.Load("Prefabs/Views/CNBLoadingView"));
-		GameObject dialog = loading.GetComponent<CNBView.CNBLoadingView>().noNetworkView.gameObject;
+		Restart.Run(typeof(BootTests), nameof(StartWithNoNetwork));
+	}
+
+	// In a second start of the program: the loading scene starts with the network off.
+	static void StartWithNoNetwork()
+	{
 		Application.internetReachability = NetworkReachability.NotReachable;
-		try
-		{
-			CNBRoot.CNBGameSetUp.Instance.DoSetup();
-			Engine.Step();
-			Assert.True(dialog.activeSelf);
-			Views.Tap(dialog, "Content/Close", 0.6f);
-			Assert.False(dialog.activeSelf);
-			Engine.Run(1f);
-			Assert.True(dialog.activeSelf);
-		}
-		finally
-		{
-			Object.Destroy(loading);
-		}
+		CNBScenes.Boot();
+		Engine.Run(1f);
+		GameObject dialog = Object.FindObjectOfType<CNBView.CNBLoadingView>().noNetworkView.gameObject;
+		Assert.True(dialog.activeSelf);
+		// Closed with the network still off, it shows again when setup runs again a second later.
+		Views.Tap(dialog, "Content/Close", 0.6f);
+		Assert.False(dialog.activeSelf);
+		Engine.Run(1f);
+		Assert.True(dialog.activeSelf);
+		// Closed with the network back, the game logs in and opens the home screen.
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Views.Tap(dialog, "Content/Close", 0.6f);
+		Engine.Run(4f);
+		Assert.NotNull(WindowManager.GetView("HomeView/CNBHomeView"));
+		Assert.Equal(5, CNBData.CNBDataMananger.Instance.continueDiamondCost);
+		Assert.Equal(CNBGame.CNBGameMode.Normal, CNBGame.CNBGameController.Instance.CurGameMode);
+		Assert.Empty(Engine.Errors);
 	}
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using CNBData;
 using CNBGame;
 using CNBView;
@@ -21,6 +24,33 @@ public sealed class GameFixture
 		CNBGameData.Instance.HasShowCannonGuide = true;
 		CNBScenes.Boot();
 		Engine.Run(6);
+	}
+}
+
+// A second start of the program inside this process: the game's assemblies and this one are loaded
+// again in a context of their own, so the copy boots with its own engine, clock and singletons, on
+// the same data folder. Run calls a static method of this assembly in the copy.
+public sealed class Restart : AssemblyLoadContext
+{
+	Restart() : base("restart") { }
+
+	protected override Assembly Load(AssemblyName name)
+	{
+		string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+		return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+	}
+
+	public static void Run(Type type, string method)
+	{
+		Assembly tests = new Restart().LoadFromAssemblyPath(type.Assembly.Location);
+		try
+		{
+			tests.GetType(type.FullName).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
 	}
 }
 

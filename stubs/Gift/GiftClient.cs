@@ -1,9 +1,11 @@
 // Stand-in for the Gift SDK game server (GiftClient): login, time sync, user data, remote config and IAP list.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using GiftUnityNetwork;
 using LitJson;
+using UnityEngine;
 
 namespace GiftClient
 {
@@ -37,8 +39,15 @@ namespace GiftClient
     {
         public static Action<string, bool> WillIntoMainScene;
 
-        // Logs in; WillIntoMainScene is called once, on a later frame, with the login result.
-        public static void StartSetup() => Client.Login(o => WillIntoMainScene("", true), e => WillIntoMainScene("", false));
+        // With no network, posts the loading view's NetworkError, as CNBGameSetUp.DoSetup does. Else logs in;
+        // WillIntoMainScene is called once, on a later frame, with the login result.
+        public static void StartSetup()
+        {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+                NotificationCenter.DefaultCenter.PostNotification(null, "OnLoadingProgressChange", new Hashtable { { "NetworkError", true } });
+            else
+                Client.Login(o => WillIntoMainScene("", true), e => WillIntoMainScene("", false));
+        }
     }
 
     public class LoginAPOutput { }

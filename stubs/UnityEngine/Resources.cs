@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Loader;
 using LitJson;
 using UnityEngine.Events;
 
@@ -47,9 +48,10 @@ namespace UnityEngine
             return g;
         }
 
+        // Among the assemblies loaded beside the engine's own (a second copy of the game has its own).
         static Type FindType(string name)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in AssemblyLoadContext.GetLoadContext(typeof(Resources).Assembly).Assemblies)
                 if (a.GetType(name) is Type t) return t;
             throw new Exception("unknown type " + name);
         }
