@@ -73,11 +73,9 @@ public class PackageStoreSettingsTests : GameTest
 		Views.Tap(view, "Content/Sound");
 		Assert.Equal("Sound: OFF", Views.Text(view, "Content/Sound/Text"));
 		Assert.True(HQSound.Muted);
-		// The pause saves to disk; dropping PlayerPrefs' memory makes them load that file again.
-		Engine.Pause(true);
-		Engine.Pause(false);
-		PlayerPrefs.Reload();
-		Assert.False(CNBDataMananger.Instance.SoundStatus);
+		// The game closes, saving; started again on the same data folder, it stays muted.
+		Engine.Quit();
+		Restart.Run(typeof(PackageStoreSettingsTests), nameof(StartAfterSoundOff));
 
 		Views.Tap(view, "Content/Restore");
 		Assert.Equal("No purchase restored.", Views.Text(WindowManager.GetView("CNBInternetLoadingView"), "Tip/Message"));
@@ -86,5 +84,18 @@ public class PackageStoreSettingsTests : GameTest
 		string url = Engine.OpenedUrls[Engine.OpenedUrls.Count - 1];
 		Assert.StartsWith("mailto:feedback@cnb.example?subject=Feedback%20for%20", url);
 		Assert.Contains("User%20ID%3a%20" + GiftClient.Client.UserId, url);
+	}
+
+	static void StartAfterSoundOff()
+	{
+		CNBScenes.Boot();
+		Engine.Run(6);
+		Assert.True(HQSound.Muted);
+		Views.Tap(WindowManager.GetView("HomeView/CNBHomeView"), "Top/Setting");
+		GameObject view = WindowManager.GetView("CNBSettingView");
+		Assert.Equal("Sound: OFF", Views.Text(view, "Content/Sound/Text"));
+		Views.Tap(view, "Content/Sound");
+		Assert.False(HQSound.Muted);
+		Assert.Empty(Engine.Errors);
 	}
 }

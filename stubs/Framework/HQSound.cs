@@ -1,11 +1,13 @@
 // Stand-in for the HQSound audio library: bookkeeping of what plays; nothing is heard.
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class HQSound
 {
     // Named tracks playing now (music), with their volumes.
     public static readonly Dictionary<string, float> Playing = new Dictionary<string, float>();
-    public static bool Muted;
+    // Kept in PlayerPrefs, so a restart starts muted when the player muted it.
+    public static bool Muted => PlayerPrefs.GetString("HQSound.Muted") == "True";
 
     public static void PreloadSound(string name) { }
     public static void PreloadMusic(string name) { }
@@ -19,5 +21,5 @@ public static class HQSound
         if (Playing.ContainsKey(name)) Playing[name] = volume;
     }
 
-    public static void setMute(bool mute) => Muted = mute;
+    public static void setMute(bool mute) => PlayerPrefs.SetString("HQSound.Muted", mute.ToString());
 }
