@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using CNBData;
 using CNBGame;
@@ -29,6 +31,30 @@ public class PopodinoTests : GameTest
 		Game.BackHome();
 		LoadMain(false, level);
 		base.Dispose();
+	}
+
+	// The server config's review switch chooses the mode at login: started with the review config,
+	// the game plays Popodino (with the default config, Normal: BootTests).
+	[Fact]
+	public void TheReviewConfigStartsInPopodinoMode()
+	{
+		Environment.SetEnvironmentVariable("CNB_GIFT_CONFIG", Path.Combine(AppContext.BaseDirectory, "GiftConfig.review.json"));
+		try
+		{
+			Restart.Run(typeof(PopodinoTests), nameof(StartInReviewMode));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("CNB_GIFT_CONFIG", null);
+		}
+	}
+
+	static void StartInReviewMode()
+	{
+		CNBScenes.Boot();
+		Engine.Run(6);
+		Assert.Equal(CNBGame.CNBGameMode.Popodino, CNBGameController.Instance.CurGameMode);
+		Assert.Empty(Engine.Errors);
 	}
 
 	// The grid bricks by row, the lowest row first.
