@@ -98,6 +98,26 @@ public class DataAndUtilityTests : GameTest
 	// Utilities
 
 	[Fact]
+	public void WeightedPickFollowsTheWeightsAndTheProbabilityPickHoldsAtOneOnly()
+	{
+		Dictionary<string, float> weights = new Dictionary<string, float> { { "a", 1 }, { "b", 3 }, { "none", 0 } };
+		Dictionary<string, int> picks = new Dictionary<string, int> { { "a", 0 }, { "b", 0 }, { "none", 0 } };
+		for (int i = 0; i < 2000; i++)
+		{
+			picks[CNBUtil.CNBHitTarggetByWeightUtil.Grab(weights, "default")]++;
+		}
+		Assert.Equal(0, picks["none"]);
+		Assert.InRange(picks["b"] / (float)picks["a"], 2.4f, 3.8f);
+		Assert.Equal("default", CNBUtil.CNBHitTarggetByWeightUtil.Grab(new Dictionary<string, float>(), "default"));
+		Assert.Equal("default", CNBUtil.CNBHitTarggetByWeightUtil.Grab(null, "default"));
+		for (int i = 0; i < 200; i++)
+		{
+			Assert.True(CNBUtil.CNBHitTarggetByWeightUtil.Grab(1f));
+			Assert.False(CNBUtil.CNBHitTarggetByWeightUtil.Grab(0f));
+		}
+	}
+
+	[Fact]
 	public void PlayOnceRunsBothActionsInOrderBehindTheMask()
 	{
 		List<string> log = new List<string>();

@@ -85,6 +85,41 @@ public class RoundTests : GameTest
 		Assert.Equal(((int)Controller.CurScore).ToString(), Views.Text(scoreView, "Score"));
 	}
 
+	// A finger down moves the cart to its x and fires; a drag moves the cart with it up to the screen
+	// edge; lifting the finger stops the fire.
+	[Fact]
+	public void TheCartFollowsTheFingerAndFiresWhileItIsDown()
+	{
+		Game.StartRound();
+		CNBBrickLauncher.Instance.StopLaunch();
+		CNBBrickLauncher.Instance.ClearScene();
+		Transform cart = CNBGunCarriage.Instance.transform, bullets = CNBBulletLauncher.Instance.transform;
+		// Whether a bullet is in the air in some frame of a second.
+		Func<bool> fires = () =>
+		{
+			bool seen = false;
+			for (int i = 0; i < 60; i++)
+			{
+				Engine.Step();
+				seen |= bullets.childCount > 0;
+			}
+			return seen;
+		};
+		Assert.False(fires());
+		Engine.TouchDown(new Vector2(810, 600));
+		Assert.True(fires());
+		Assert.Equal(270f, cart.localPosition.x, 0);
+		Engine.TouchMove(new Vector2(700, 600));
+		Engine.Run(0.2f);
+		Assert.Equal(160f, cart.localPosition.x, 0);
+		Engine.TouchMove(new Vector2(1300, 600));
+		Engine.Run(0.2f);
+		Assert.Equal(540f, cart.localPosition.x, 0);
+		Engine.TouchUp(new Vector2(1300, 600));
+		Engine.Run(0.5f);
+		Assert.False(fires());
+	}
+
 	[Fact]
 	public void Level1UpThroughTheBonusIntoLevel2()
 	{
