@@ -48,5 +48,14 @@ public class GuideTests : GameTest
 		near();
 		Engine.Run(0.2f);
 		Assert.Null(WindowManagerV2.GetView("CNBGameGuideView", 5));
+
+		// Once the guide has shown its limit of times, no falling brick by the cart opens it.
+		CNBGameData.Instance.GameGuideTimes = CNBGameDataSetting.GuideLimitTimes;
+		brick.HasCheckGuide = false;
+		near();
+		Engine.Run(0.2f);
+		Assert.Null(WindowManagerV2.GetView("CNBGameGuideView", 5));
+		Assert.Equal(CNBGameStatus.Gaming, Game.Status);
+		Assert.True(brick.IsFallingDown);
 	}
 }

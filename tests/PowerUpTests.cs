@@ -22,10 +22,8 @@ public class PowerUpTests : GameTest
 		CNBTimeLimitAdditionFunctionManager boosts = CNBTimeLimitAdditionFunctionManager.Instance;
 		Transform badges = WindowManager.GetView("CNBDoubleStatuView").transform;
 		int coins = CNBDataMananger.Instance.Coin;
+		CNBDataMananger.Instance.Diamond = 0;
 		Game.StartRound();
-		// No bricks, so nothing ends the round while the boost runs out.
-		CNBBrickLauncher.Instance.StopLaunch();
-		CNBBrickLauncher.Instance.ClearScene();
 
 		GameObject tool = Spawn(CNBGameViewConst.GameTool, CNBGameToolsLauncher.Instance);
 		tool.GetComponent<CNBGameTool>().Launch(CNBSpinDataManager.SpinContentType.double_coins, 1, false);
@@ -43,9 +41,17 @@ public class PowerUpTests : GameTest
 		Engine.Collide(coin, Game.Cart);
 		Assert.Equal(coins + 20, CNBDataMananger.Instance.Coin);
 
-		Views.Tap(WindowManager.GetView("CNBScoreView"), "PauseWidget/PauseIcon", 3);
+		// A brick ends the round (no diamonds, no video); time runs on at the result and the home
+		// screen, but the boost waits for the next round.
+		Engine.Collide(CNBBrickLauncher.Instance.GetAllBrick()[0], Game.Cart);
+		Engine.Run(2f);
+		Views.Tap(WindowManager.GetView("CNBGameOverResultView"), "Home", 3);
 		Assert.Equal("05:24", time.text);
-		Views.Tap(WindowManagerV2.GetView("CNBPauseView", 5), "Resume", 2);
+		Game.StartRound();
+		// No bricks, so nothing ends the round while the boost runs out.
+		CNBBrickLauncher.Instance.StopLaunch();
+		CNBBrickLauncher.Instance.ClearScene();
+		Engine.Run(1);
 		Assert.Equal("05:22", time.text);
 
 		// Fast forward ten times, then the last seconds turn red.
