@@ -25,6 +25,8 @@ public class BootTests : GameTest
 	// In a second start of the program: the loading scene starts with the network off.
 	static void StartWithNoNetwork()
 	{
+		// A sprite asked for before setup registers the atlases is found all the same.
+		Assert.NotNull(CNBUtil.CNBSpriteLoadHelper.LoadSprite("Game", "cnb_brick_ball_base"));
 		Application.internetReachability = NetworkReachability.NotReachable;
 		CNBScenes.Boot();
 		Engine.Run(1f);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CNBData;
 using CNBRoot;
@@ -93,6 +94,19 @@ public class DataAndUtilityTests : GameTest
 		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, list.Select(m => m.Order));
 		Assert.Equal(new[] { 1, 4, 2, 5, 3, 6 }, list.Select(m => m.ID));
 		Assert.Equal(CNBSpinDataManager.SpinContentType.double_fire_speed, list[1].ContentType);
+		// On a device whose numbers use a decimal comma the table reads the same.
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			Assert.Equal(0.5f, CNBMapContentModel.GetMapContentConfig()[1].Count);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	// Utilities

@@ -2,6 +2,7 @@ namespace CNBData
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     /// <summary>
     /// Upgrade property per level, from CSVTable/CNBUpgradeConfig: one row per level from 1, with
     /// a column per GameUpgradeType name holding that level's property value, and the Price of
@@ -28,7 +29,7 @@ namespace CNBData
                 var row = new Dictionary<string, float>();
                 foreach (var head in asset.Headers)
                 {
-                    row[head] = float.Parse(record.GetField(head));
+                    row[head] = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                 }
                 _levels.Add(row);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -27,19 +28,19 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "S1_Density"))
                     {
-                        config.S1_Density = float.Parse(record.GetField(head));
+                        config.S1_Density = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S2_Density"))
                     {
-                        config.S2_Density = float.Parse(record.GetField(head));
+                        config.S2_Density = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S3_Density"))
                     {
-                        config.S3_Density = float.Parse(record.GetField(head));
+                        config.S3_Density = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S4_Density"))
                     {
-                        config.S4_Density = float.Parse(record.GetField(head));
+                        config.S4_Density = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -24,7 +25,7 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "Density"))
                     {
-                        config.Density = float.Parse(record.GetField(head));
+                        config.Density = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 

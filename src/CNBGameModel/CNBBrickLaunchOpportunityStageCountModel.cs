@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -25,11 +26,11 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "StartPercent"))
                     {
-                        config.StartPercent = float.Parse(record.GetField(head));
+                        config.StartPercent = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "EndPercent"))
                     {
-                        config.EndPercent = float.Parse(record.GetField(head));
+                        config.EndPercent = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -27,11 +28,11 @@ namespace CNBGameModel
                 {
                     if (string.Equals(head, "StartPercent"))
                     {
-                        config.StartPercent = float.Parse(record.GetField(head));
+                        config.StartPercent = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "EndPercent"))
                     {
-                        config.EndPercent = float.Parse(record.GetField(head));
+                        config.EndPercent = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropCoinType1"))
                     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -37,19 +38,19 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "DropCountMinBase"))
                     {
-                        config.DropCountMinBase = float.Parse(record.GetField(head));
+                        config.DropCountMinBase = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropCountMinMagnification"))
                     {
-                        config.DropCountMinMagnification = float.Parse(record.GetField(head));
+                        config.DropCountMinMagnification = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropCountMaxBase"))
                     {
-                        config.DropCountMaxBase = float.Parse(record.GetField(head));
+                        config.DropCountMaxBase = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropCountMaxMagnification"))
                     {
-                        config.DropCountMaxMagnification = float.Parse(record.GetField(head));
+                        config.DropCountMaxMagnification = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 

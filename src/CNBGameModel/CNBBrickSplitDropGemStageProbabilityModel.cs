@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -24,27 +25,27 @@ namespace CNBGameModel
                 {
                     if (string.Equals(head, "StartPercent"))
                     {
-                        config.StartPercent = float.Parse(record.GetField(head));
+                        config.StartPercent = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "EndPercent"))
                     {
-                        config.EndPercent = float.Parse(record.GetField(head));
+                        config.EndPercent = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropGemType1"))
                     {
-                        config.DropGemType1 = float.Parse(record.GetField(head));
+                        config.DropGemType1 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropGemType2"))
                     {
-                        config.DropGemType2 = float.Parse(record.GetField(head));
+                        config.DropGemType2 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropGemType3"))
                     {
-                        config.DropGemType3 = float.Parse(record.GetField(head));
+                        config.DropGemType3 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DropGemType4"))
                     {
-                        config.DropGemType4 = float.Parse(record.GetField(head));
+                        config.DropGemType4 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 

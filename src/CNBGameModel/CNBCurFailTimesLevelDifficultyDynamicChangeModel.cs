@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -31,15 +32,15 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "BrickLaunchWaitForSecondsForLast"))
                     {
-                        config.BrickLaunchWaitForSecondsForLast = float.Parse(record.GetField(head));
+                        config.BrickLaunchWaitForSecondsForLast = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "BrickLaunchWaitForSecondsForLastBrickCrash"))
                     {
-                        config.BrickLaunchWaitForSecondsForLastBrickCrash = float.Parse(record.GetField(head));
+                        config.BrickLaunchWaitForSecondsForLastBrickCrash = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "DegreeOfDifficulty"))
                     {
-                        config.DegreeOfDifficulty = float.Parse(record.GetField(head));
+                        config.DegreeOfDifficulty = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -33,11 +34,11 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "LevelUpVideoMultiple"))
                     {
-                        config.LevelUpVideoMultiple = float.Parse(record.GetField(head));
+                        config.LevelUpVideoMultiple = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "LevelUpDiamondMultiple"))
                     {
-                        config.LevelUpDiamondMultiple = float.Parse(record.GetField(head));
+                        config.LevelUpDiamondMultiple = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "Weight"))
                     {
@@ -65,7 +66,7 @@ namespace CNBGameModel
             List<float> list = new List<float>();
             foreach (var item in text.Split('|'))
             {
-                list.Add(float.Parse(item));
+                list.Add(float.Parse(item, CultureInfo.InvariantCulture));
             }
             return list;
         }

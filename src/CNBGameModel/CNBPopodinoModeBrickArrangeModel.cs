@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -30,7 +31,7 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "Speed"))
                     {
-                        config.Speed = float.Parse(record.GetField(head));
+                        config.Speed = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "InitialLine"))
                     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CNBGameModel
 {
@@ -32,39 +33,39 @@ namespace CNBGameModel
                     }
                     else if (string.Equals(head, "S1_P1"))
                     {
-                        config.S1_P1 = float.Parse(record.GetField(head));
+                        config.S1_P1 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S1_P2"))
                     {
-                        config.S1_P2 = float.Parse(record.GetField(head));
+                        config.S1_P2 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S2_P1"))
                     {
-                        config.S2_P1 = float.Parse(record.GetField(head));
+                        config.S2_P1 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S2_P2"))
                     {
-                        config.S2_P2 = float.Parse(record.GetField(head));
+                        config.S2_P2 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S3_P1"))
                     {
-                        config.S3_P1 = float.Parse(record.GetField(head));
+                        config.S3_P1 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S3_P2"))
                     {
-                        config.S3_P2 = float.Parse(record.GetField(head));
+                        config.S3_P2 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S4_P1"))
                     {
-                        config.S4_P1 = float.Parse(record.GetField(head));
+                        config.S4_P1 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "S4_P2"))
                     {
-                        config.S4_P2 = float.Parse(record.GetField(head));
+                        config.S4_P2 = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "LevelParameter"))
                     {
-                        config.LevelParameter = float.Parse(record.GetField(head));
+                        config.LevelParameter = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 

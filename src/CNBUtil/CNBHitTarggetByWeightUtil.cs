@@ -33,7 +33,7 @@ namespace CNBUtil
 
         public static bool Grab(float probability)
         {
-            System.Random ran = new System.Random();
+            System.Random ran = new System.Random(Guid.NewGuid().GetHashCode());
             // Gives whole percent steps from 0.00 to 0.99, so a probability of 1 always succeeds
             // and 0 never does.
             var random = ran.Next(0, 100) * 0.01f;

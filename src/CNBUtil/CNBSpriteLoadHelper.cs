@@ -18,48 +18,47 @@ namespace CNBUtil
 
         public static Sprite LoadSprite(string atlName, string spriteName)
         {
-            // Lazy path: an atlas loaded here is cached without calling Init, so its lookups stay
-            // empty unless Init already ran on that component.
+            // Lazy path: an atlas loaded here builds its name lookup at once.
             if (!spriteDatas.ContainsKey(atlName))
             {
                 // The prefab path is "Prefabs/Atlas/CNBAtlas" plus the atlas name, matching the
                 // fixed paths in Init.
                 GameObject t = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlas" + atlName);
                 spriteDatas.Add(atlName, t.GetComponent<CNBSpriteData>());
+                spriteDatas[atlName].Init();
             }
 
             return spriteDatas[atlName].GetSprite(spriteName);
         }
 
         /// <summary>
-        /// Call once before any LoadSprite; a second call, or a LoadSprite that cached one of these
-        /// names first, makes Add throw on the duplicate key.
+        /// Registers the eight atlases; one that LoadSprite cached first is registered again.
         /// </summary>
         public static void Init()
         {
             GameObject go1 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasBullet");
-            spriteDatas.Add(Atl_Bullet, go1.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_Bullet] = go1.GetComponent<CNBSpriteData>();
 
             GameObject go2 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasStoreView");
-            spriteDatas.Add(Atl_StoreView, go2.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_StoreView] = go2.GetComponent<CNBSpriteData>();
 
             GameObject go3 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasGame");
-            spriteDatas.Add(Atl_Game, go3.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_Game] = go3.GetComponent<CNBSpriteData>();
 
             GameObject go4 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasSpin");
-            spriteDatas.Add(Atl_Spin, go4.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_Spin] = go4.GetComponent<CNBSpriteData>();
 
             GameObject go5 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasMainView");
-            spriteDatas.Add(Atl_MainView, go5.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_MainView] = go5.GetComponent<CNBSpriteData>();
 
             GameObject go6 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasDailyReward");
-            spriteDatas.Add(Atl_DailyReward, go6.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_DailyReward] = go6.GetComponent<CNBSpriteData>();
 
             GameObject go7 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasDailyTasks");
-            spriteDatas.Add(Atl_DailyTasks, go7.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_DailyTasks] = go7.GetComponent<CNBSpriteData>();
 
             GameObject go8 = (GameObject)Resources.Load("Prefabs/Atlas/CNBAtlasDiamondStore");
-            spriteDatas.Add(Atl_DiamondStore, go8.GetComponent<CNBSpriteData>());
+            spriteDatas[Atl_DiamondStore] = go8.GetComponent<CNBSpriteData>();
 
             // Each atlas builds its name lookup here, after all eight are registered.
             foreach(KeyValuePair<string,CNBSpriteData> spData in spriteDatas)

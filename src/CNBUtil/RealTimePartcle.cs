@@ -14,6 +14,13 @@ namespace CNBUtil
             _particle = GetComponent<ParticleSystem>();
         }
 
+        // The real clock is taken on each spawn, so the first step is one frame, not all the time
+        // since startup or since the last use.
+        private void OnEnable()
+        {
+            _timeAtLastFrame = Time.realtimeSinceStartup;
+        }
+
         void Update()
         {
             if (_particle == null)

@@ -99,9 +99,9 @@ public class CNBCoinView : MonoBehaviour {
         }
         else
         {
-            // Without the animation flag the image still shrinks to zero in 0.11 seconds, whatever
-            // show is.
-            addImg.transform.DOScale(0, 0.11f);
+            // Without the animation flag the image just scales to 1 or 0 in 0.11 seconds, as show
+            // asks.
+            addImg.transform.DOScale(show ? 1 : 0, 0.11f);
         }
 
     }

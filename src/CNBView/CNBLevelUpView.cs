@@ -386,9 +386,6 @@ namespace CNBView
                   Tip.gameObject.SetActive(true);
                }
             };
-            // Cleared as soon as the view is requested, while AfterEnter also clears it, so taps
-            // are not blocked until the bonus finishes entering.
-            _isQuiting = false;
          }
          else if (_hasShowBonus &&
                   WindowManager.GetView("CNBGameResultBonusView"))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using CNBData;
 using UnityEngine;
 
@@ -60,7 +61,7 @@ namespace CNBViewMap
                     }
                     else if (string.Equals(head, "Count"))
                     {
-                        config.Count = float.Parse(record.GetField(head));
+                        config.Count = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "ContentDesc"))
                     {
@@ -68,11 +69,11 @@ namespace CNBViewMap
                     }
                     else if (string.Equals(head, "WeightNormal"))
                     {
-                        config.WeightNormal = float.Parse(record.GetField(head));
+                        config.WeightNormal = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                     else if (string.Equals(head, "WeightSpecial"))
                     {
-                        config.WeightSpecial = float.Parse(record.GetField(head));
+                        config.WeightSpecial = float.Parse(record.GetField(head), CultureInfo.InvariantCulture);
                     }
                 }
 
