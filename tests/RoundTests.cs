@@ -30,6 +30,10 @@ public class RoundTests : GameTest
 		Engine.Collide(bricks.GetChild(0).gameObject, Views.Child(falls.parent.gameObject, "Bottom"));
 		Assert.True(bricks.GetChild(0).GetComponent<Rigidbody2D>().velocity.y > 0);
 		Assert.Equal(fallCount + 1, falls.childCount);
+		// The effect is tuned to the brick's size: a middle brick's burst lives up to 2.8 s.
+		ParticleSystem fall = falls.GetChild(falls.childCount - 1).GetComponent<ParticleSystem>();
+		Assert.Equal(2.8f, fall.main.startLifetime.constantMax);
+		Assert.True(fall.limitVelocityOverLifetime.limitY.curve.length > 0);
 
 		// The finger stays down so the cannon fires; each frame every brick takes a live bullet
 		// and, if asked, the cart touches every pickup, until the level is up.
@@ -118,6 +122,26 @@ public class RoundTests : GameTest
 		Engine.TouchUp(new Vector2(1300, 600));
 		Engine.Run(0.5f);
 		Assert.False(fires());
+	}
+
+	// A broken brick splits into two pieces either side of its spot; breaking both clears level 1
+	// although the cannon never fired.
+	[Fact]
+	public void ABrokenBrickSplitsEitherSideOfItAndItsPiecesClearTheLevel()
+	{
+		CNBGameData.Instance.GameLevel = 1;
+		Game.StartRound();
+		Transform bricks = CNBBrickLauncher.Instance.transform;
+		float x = ((RectTransform)bricks.GetChild(0)).anchoredPosition.x;
+		TrashMan.despawn(bricks.GetChild(0).gameObject);
+		Engine.Step();
+		Assert.Equal(2, bricks.childCount);
+		Assert.Equal(x, (((RectTransform)bricks.GetChild(0)).anchoredPosition.x + ((RectTransform)bricks.GetChild(1)).anchoredPosition.x) / 2, 1);
+		TrashMan.despawn(bricks.GetChild(1).gameObject);
+		TrashMan.despawn(bricks.GetChild(0).gameObject);
+		Engine.Run(1f);
+		Assert.Equal(CNBGameStatus.UpGrade, Game.Status);
+		Assert.NotNull(WindowManager.GetView("CNBLevelUpView"));
 	}
 
 	[Fact]

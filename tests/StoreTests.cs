@@ -43,6 +43,12 @@ public class StoreTests : GameTest
 		Engine.EndDrag(picker, new Vector2(500, 960));
 		Engine.Run(1.5f);
 		Assert.Equal(2, picker.GetComponent<CNBScrollContent>().index);
+		// A flick of a third of an item to the right steps back to 202.
+		Engine.BeginDrag(picker, new Vector2(500, 960));
+		Engine.Drag(picker, new Vector2(600, 960));
+		Engine.EndDrag(picker, new Vector2(600, 960));
+		Engine.Run(1f);
+		Assert.Equal(1, picker.GetComponent<CNBScrollContent>().index);
 		Views.Tap(content.GetChild(2).gameObject, "Container/Icon");
 		Assert.Equal(203, data.CurrentCannonSkinID);
 		Assert.Equal("CNBGunCarriageModel203(Clone)", CNBGunCarriage.Instance.transform.GetChild(0).name);

@@ -363,10 +363,9 @@ namespace CNBGame
                         StopCoroutine(coroutine);
                         coroutine = null;
                     }
-                    System.Random rand = new System.Random();
                     // Random start among the three item icons so Tool bricks do not all show the
                     // same picture.
-                    coroutine = StartCoroutine(DownRows(rand.Next(0,3)));
+                    coroutine = StartCoroutine(DownRows(UnityEngine.Random.Range(0,3)));
                     break;
             }
         }
@@ -443,7 +442,9 @@ namespace CNBGame
                     return ColorUtil.HexToColor(MonoSingleton<CNBBrickLauncher>.Instance.BrickColorList[i]);
                 }
             }
-            return ColorUtil.HexToColor(MonoSingleton<CNBBrickLauncher>.Instance.BrickColorList[0]);
+            DOTween.Kill(_baseImg);
+            _baseImg.color = ColorUtil.HexToColor(MonoSingleton<CNBBrickLauncher>.Instance.BrickColorList[0]);
+            return _baseImg.color;
         }
 
         private void HitBrickAni()

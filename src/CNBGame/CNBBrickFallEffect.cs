@@ -16,13 +16,14 @@ namespace CNBGame
             ParticleSystem.MinMaxCurve startLifeTime = GetComponent<ParticleSystem>().main.startLifetime;
             ParticleSystem.MainModule mainModule = GetComponent<ParticleSystem>().main;
             ParticleSystem.EmissionModule emissionModule = GetComponent<ParticleSystem>().emission;
+            ParticleSystem.MinMaxCurve limitY = limitVelocityOverLifetimeModule.limitY;
             switch (size)
             {
                 case CNBBrick.CNBBrickSize.S:
                     GetComponent<ParticleSystem>().startSpeed = 5f;
                     // Adds a key to the limit curve; because the system is pooled, each reuse adds
                     // one more key to the same curve.
-                    limitVelocityOverLifetimeModule.limitY.curve.AddKey(0,3f);
+                    limitY.curve.AddKey(0,3f);
                     shapeModule.radius = 1;
                     startLifeTime.constantMax = 2.5f;
                     startLifeTime.constantMin = 0.5f;
@@ -31,7 +32,7 @@ namespace CNBGame
                     break;
                 case CNBBrick.CNBBrickSize.M:
                     GetComponent<ParticleSystem>().startSpeed = 10f;
-                    limitVelocityOverLifetimeModule.limitY.curve.AddKey(0,12f);
+                    limitY.curve.AddKey(0,12f);
                     shapeModule.radius = 5;
                     startLifeTime.constantMax = 2.8f;
                     startLifeTime.constantMin = 0.7f;
@@ -40,7 +41,7 @@ namespace CNBGame
                     break;
                 case CNBBrick.CNBBrickSize.L:
                     GetComponent<ParticleSystem>().startSpeed = 15f;
-                    limitVelocityOverLifetimeModule.limitY.curve.AddKey(0,21f);
+                    limitY.curve.AddKey(0,21f);
                     shapeModule.radius = 10;
                     startLifeTime.constantMax = 3f;
                     startLifeTime.constantMin = 0.7f;
@@ -49,7 +50,7 @@ namespace CNBGame
                     break;
                 case CNBBrick.CNBBrickSize.XL:
                     GetComponent<ParticleSystem>().startSpeed = 22f;
-                    limitVelocityOverLifetimeModule.limitY.curve.AddKey(0, 30f);
+                    limitY.curve.AddKey(0, 30f);
                     shapeModule.radius = 15;
                     startLifeTime.constantMax = 3.5f;
                     startLifeTime.constantMin = 1f;
@@ -57,6 +58,9 @@ namespace CNBGame
                     emissionModule.SetBurst(0,new ParticleSystem.Burst(0,9));
                     break;
             }
+            // The curves are copies of the module's values, so they are written back.
+            limitVelocityOverLifetimeModule.limitY = limitY;
+            mainModule.startLifetime = startLifeTime;
             GetComponent<ParticleSystem>().Play();
         }
     }

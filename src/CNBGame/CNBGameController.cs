@@ -578,13 +578,13 @@ namespace CNBGame
                         CNBDataMananger.Instance.BlastBalls++;
                         CNBDailyFunctionDataManager.Instance.DailyBlastBalls++;
                         CNBBrickSplitLauncher.Instance.LaunchBrickSplitEffect(position, brick.CurBrickInfo.BrickSize);
+                        var brickInfo = brick.CurBrickInfo;
+                        var leftSplitCount = brick.LeftSplitCount;
                         // Only plain values are worked out in this background block; spawning,
                         // parenting and launching wait for QueueOnMainThread, because Unity
                         // objects are touched only on the main thread.
                         Loom.RunAsync(() =>
                         {
-                            var brickInfo = brick.CurBrickInfo;
-                            var leftSplitCount = brick.LeftSplitCount;
                             if (leftSplitCount > 0)
                             {
                                 leftSplitCount--;
@@ -605,12 +605,9 @@ namespace CNBGame
                                 {
                                     for (int i = 0; i < 2; i++)
                                     {
-                                        // position is shared by both passes, so the first child
-                                        // goes to -delta and the second to -delta + delta, which
-                                        // is the parent's own spot. Both children are not placed
-                                        // symmetrically around it.
-                                        position += new Vector3(i == 0 ? -delta : delta, 0, 0);
-                                        GameObject go = TrashMan.spawn(CNBGameViewConst.Brick, position
+                                        // The first child goes to -delta and the second to
+                                        // +delta, symmetrically around the parent's spot.
+                                        GameObject go = TrashMan.spawn(CNBGameViewConst.Brick, position + new Vector3(i == 0 ? -delta : delta, 0, 0)
                                             , default(Quaternion));
 
                                         go.transform.SetParent(CNBBrickLauncher.Instance.gameObject.transform, false);
@@ -628,7 +625,7 @@ namespace CNBGame
                             }
                             else
                             {
-                                if (brick.CurBrickInfo.PopodinoType == CNBBrick.CNBPopodinoType.Tool)
+                                if (brickInfo.PopodinoType == CNBBrick.CNBPopodinoType.Tool)
                                 {
                                     CNBGameToolsLauncher.Instance.Launch(position);
                                 }

@@ -324,9 +324,9 @@ namespace CNBGame
                     }
                     Debug.Log("[GameDataSetting] BrickSplitDropCoins : curLevelTotalDropCoinDesity -> " + curLevelTotalDropCoinDesity);
 
-                    // A new System.Random is made on every call. Calls that are close together in
-                    // time can get the same seed and so the same draw.
-                    System.Random random = new System.Random();
+                    // A new System.Random is made on every call, seeded from a new Guid so that
+                    // calls close together in time draw apart.
+                    System.Random random = new System.Random(Guid.NewGuid().GetHashCode());
                     // Next(0, n) throws when n is negative, and it returns 0 when n is 0. In that
                     // case the second loop below picks the first template whose own density is
                     // positive, or none, which gives 0 coins.
@@ -495,17 +495,16 @@ namespace CNBGame
         {
             float score = 0f;
 
-            System.Random random = new System.Random();
             Vector3 values = GetSingleBrickScoreLevelParameterCurStageDensity(part, CurLevelPopodinoModeBrickScoreStageLevelParameterCountConfig);
             float SigleBrickScoreParameter1 = values.x;
             float SigleBrickScoreParameter2 = values.y;
             float SigleBrickScorenLevelParameter = values.z;
             float min = CNBGameData.Instance.CurFireSpeed * CNBGameData.Instance.CurFirePower * SigleBrickScoreParameter1 / 2f * SigleBrickScorenLevelParameter;
             float max = CNBGameData.Instance.CurFireSpeed * CNBGameData.Instance.CurFirePower * SigleBrickScoreParameter2 / 2f * SigleBrickScorenLevelParameter;
-            // random.Next's upper bound is exclusive, so the level-based floor is drawn from
+            // Random.Range's int upper bound is exclusive, so the level-based floor is drawn from
             // level−2 to level+2. The final result is never below 1. Popodino scores use half the
             // stage parameters.
-            score = Mathf.Max(random.Next(CNBGameData.Instance.GameLevel - 2, CNBGameData.Instance.GameLevel + 3), CurLevelDegreeOfDifficulty * UnityEngine.Random.Range(min, max), 1);
+            score = Mathf.Max(UnityEngine.Random.Range(CNBGameData.Instance.GameLevel - 2, CNBGameData.Instance.GameLevel + 3), CurLevelDegreeOfDifficulty * UnityEngine.Random.Range(min, max), 1);
 
             return score;
         }

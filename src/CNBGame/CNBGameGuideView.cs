@@ -81,14 +81,16 @@ namespace CNBGame
 
 		public void OnFingerDown(FingerDownEvent downEvent)
 		{
-			// Touches are ignored once the status has left Guide, so ResumeGame is scheduled only
-			// once per tutorial.
-			if (MonoSingleton<CNBGameController>.Instance.CurGameStatus != CNBGameStatus.Guide)
+			// Touches are ignored once the status has left Guide or a touch has been taken, so
+			// ResumeGame is scheduled only once per tutorial.
+			if (MonoSingleton<CNBGameController>.Instance.CurGameStatus != CNBGameStatus.Guide || this._canDrag)
 			{
 				return;
 			}
 			this._canDrag = true;
 			Vector2 position = downEvent.Finger.Position;
+			// The fade-in is stopped first, so its end does not show the content again.
+			DOTween.Kill(this._bg);
 			this._bg.DOFade(0f, 0.2f).SetUpdate(true);
 			this._content.SetActive(false);
 			// Slows the game to 0.11 speed so the player can steer clear before normal play

@@ -45,6 +45,9 @@ namespace CNBGame
 			this._appearTime = TimeUtils.GetCurrentUTCMilliSeconds();
 			this._jumpTimes = 0;
 			this._rb.drag = 0f;
+			// A pooled pickup collected while it blinked still runs that fade; it shows fully again.
+			DOTween.Kill(this.image);
+			this.image.DOFade(1f, 0f);
 			this.itemType = type;
 			this.RefreshPhysicsInfo();
 			this.RefreshUI();

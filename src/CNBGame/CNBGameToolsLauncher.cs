@@ -63,7 +63,7 @@ namespace CNBGame
 
 		public void Launch(Vector2 position)
 		{
-			System.Random random = new System.Random();
+			System.Random random = new System.Random(Guid.NewGuid().GetHashCode());
 			// Next(0, 5) gives 0 to 4: a 2 in 5 chance of double coins, 1 in 5 of double fire
 			// speed, and 2 in 5 of magnet.
 			int choice = random.Next(0, 5);

@@ -123,8 +123,16 @@ namespace CNBGame
 			float currentX = this._transform.localPosition.x;
 			float newX = Mathf.SmoothDamp(currentX, this._targetPositionX, ref this._curVelocity, this._smoothTime, float.PositiveInfinity, deltaTime);
 			this._transform.DOLocalMoveX(newX, deltaTime, false);
-			// The change in x is passed on, which lets the model turn its wheels.
-			MonoSingleton<CNBGunCarriage>.Instance.DragMove(newX - currentX, false);
+			// The change in x is passed on, which lets the model it moves turn its wheels.
+			CNBGunCarriageHolder holder = base.GetComponent<CNBGunCarriageHolder>();
+			if (holder != null)
+			{
+				holder.DragMove(newX - currentX, false);
+			}
+			else
+			{
+				MonoSingleton<CNBGunCarriage>.Instance.DragMove(newX - currentX, false);
+			}
 		}
 	}
 }

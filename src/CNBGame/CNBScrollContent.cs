@@ -87,6 +87,9 @@ namespace CNBGame
                     index++;
                     startNorPos = index / (content.childCount - 1f);
                 }
+                // The flick has picked its item, so it moves there without coasting to the nearest.
+                StartCoroutine(MoveToObject(rect.horizontalNormalizedPosition, startNorPos, moveDur));
+                return;
             }
             moveIndex = 0;
             // Coast time grows with drag distance at 0.002 s per pixel, capped at 1 s, e.g. a 300
@@ -110,7 +113,7 @@ namespace CNBGame
                 index = Mathf.Clamp(Mathf.RoundToInt(rect.horizontalNormalizedPosition * curChildCount), 0, content.childCount-1);
                 yield return null;
             }
-            int curPreIndex = (int) (curChildCount * rect.horizontalNormalizedPosition);
+            int curPreIndex = Mathf.FloorToInt(curChildCount * rect.horizontalNormalizedPosition);
             // Rounds to the nearest item: past half an item's span beyond the lower item, the next
             // one up is taken.
             if (Mathf.Abs(rect.horizontalNormalizedPosition - curPreIndex / curChildCount) > 0.5f / curChildCount)

@@ -128,9 +128,11 @@ namespace CNBGameGunCarriage
             DOTween.Kill(_allObjects["FireEffect"].GetComponent<Image>());
             _allObjects["FireEffect"].SetActive(false);
             DOTween.Kill(_head);
-            // StopFire must follow a StartFire; _headAnima is null after a one-shot recoil, and
-            // then this throws.
-            _headAnima.Pause();
+            // _headAnima is null before the first looping fire and after a one-shot recoil.
+            if (_headAnima != null)
+            {
+                _headAnima.Pause();
+            }
             (_head.transform as RectTransform).anchoredPosition = Vector2.zero;
         }
         #endregion

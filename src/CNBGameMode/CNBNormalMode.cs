@@ -149,10 +149,10 @@ namespace CNBGameMode
             {
                 _curBrickCount++;
                 Debug.Log("[CNBBrickLauncher] GrabBricks: _curBrickCount -> " + _curBrickCount);
-                int index = _levelBricksList[new System.Random().Next(_levelBricksList.Count)];
-                // The first brick of a level is always size 1, whatever was drawn. Remove deletes
-                // only the first matching entry.
-                if (_curBrickCount == 1)
+                int index = _levelBricksList[UnityEngine.Random.Range(0, _levelBricksList.Count)];
+                // The first brick of a level is size 1 whenever the pool holds one, whatever was
+                // drawn. Remove deletes only the first matching entry.
+                if (_curBrickCount == 1 && _levelBricksList.Contains(1))
                 {
                     index = 1;
                 }
@@ -171,13 +171,13 @@ namespace CNBGameMode
             float topY = tmpScreenBorderSize.y * UnityEngine.Random.Range(CNBGame.CNBGameDataSetting.BrickLaunchHeightList[0], CNBGame.CNBGameDataSetting.BrickLaunchHeightList[1]) - tmpScreenBorderSize.y / 2;
             // The brick spawns just past the left or right edge, e.g. width 1080 and size 100 give
             // ±590.
-            float borderX = new System.Random().Next(2) == 0 ? (tmpScreenBorderSize.x + lBrickSize) / 2 : -(tmpScreenBorderSize.x + lBrickSize) / 2;
+            float borderX = UnityEngine.Random.Range(0, 2) == 0 ? (tmpScreenBorderSize.x + lBrickSize) / 2 : -(tmpScreenBorderSize.x + lBrickSize) / 2;
             GameObject tmpBrick = TrashMan.spawn(CNBGame.CNBGameViewConst.Brick, new Vector2(borderX, topY));
             tmpBrick.transform.SetParent(CNBGame.CNBBrickLauncher.Instance.transform, false);
             CNBGame.CNBBrick tmpCNBBrick = tmpBrick.GetComponent<CNBGame.CNBBrick>();
             CNBGame.CNBBrick.CNBBrickInfo info = new CNBGame.CNBBrick.CNBBrickInfo
             {
-                BrickType = new System.Random().Next(2) == 0 ? CNBGame.CNBBrick.CNBBrickType.Diamond : CNBGame.CNBBrick.CNBBrickType.Ball,
+                BrickType = UnityEngine.Random.Range(0, 2) == 0 ? CNBGame.CNBBrick.CNBBrickType.Diamond : CNBGame.CNBBrick.CNBBrickType.Ball,
                 InitialNumber = initialNumber,
                 SplitCount = splitCount
             };

@@ -127,6 +127,8 @@ namespace CNBGameMode
                 RectTransform RtfChild = (RectTransform)transform.GetChild(i);
                 if (RtfChild.gameObject.GetComponent<Rigidbody2D>() == null)
                 {
+                    // A move still running is completed first, so the step starts from a row.
+                    DOTween.Kill(RtfChild, true);
                     RtfChild.DOLocalMoveY(RtfChild.localPosition.y - 90, 0.2f);
                 }
             }

@@ -36,11 +36,12 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
             Tweener.Make(null, duration, getter, setter, endValue, Tweener.L);
 
-        // Kills the top-level tweens whose target is this object (not those inside a sequence).
-        public static void Kill(object targetOrId)
+        // Kills the top-level tweens whose target is this object (not those inside a sequence);
+        // complete first sends them to their end.
+        public static void Kill(object targetOrId, bool complete = false)
         {
             foreach (Tween t in tweens.ToArray())
-                if (ReferenceEquals(t.target, targetOrId)) t.Kill();
+                if (ReferenceEquals(t.target, targetOrId)) t.Kill(complete);
         }
     }
 }

@@ -92,9 +92,10 @@ namespace DG.Tweening
             if (autoKill) Kill();
         }
 
-        // Without completing: the callers only pass false.
+        // Completing plays a finite tween to its end (its callbacks too) before it goes.
         public void Kill(bool complete = false)
         {
+            if (complete && !killed && !ended && loops >= 0) Advance(Full - done * duration - pos);
             killed = true;
             DOTween.Remove(this);
         }

@@ -3,22 +3,24 @@ namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        readonly AnimationCurve limitCurve = new AnimationCurve();
+        MinMaxCurve startLifetime, limitY = new MinMaxCurve { curve = new AnimationCurve() };
+        float simulationSpeed = 1;
 
         public float startSpeed { get; set; }
-        public MainModule main => new MainModule();
+        public MainModule main => new MainModule { ps = this };
         public ShapeModule shape => new ShapeModule();
         public EmissionModule emission => new EmissionModule();
-        public LimitVelocityOverLifetimeModule limitVelocityOverLifetime =>
-            new LimitVelocityOverLifetimeModule { limitY = new MinMaxCurve { curve = limitCurve } };
+        public LimitVelocityOverLifetimeModule limitVelocityOverLifetime => new LimitVelocityOverLifetimeModule { ps = this };
 
         public void Play() { }
         public void Simulate(float t, bool withChildren, bool restart) { }
 
+        // Modules write through to their system; a curve read from one is a copy, as in Unity.
         public struct MainModule
         {
-            public MinMaxCurve startLifetime;
-            public float simulationSpeed;
+            internal ParticleSystem ps;
+            public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
+            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
         }
 
         public struct ShapeModule
@@ -33,13 +35,16 @@ namespace UnityEngine
 
         public struct LimitVelocityOverLifetimeModule
         {
-            public MinMaxCurve limitY;
+            internal ParticleSystem ps;
+            public MinMaxCurve limitY { get => ps.limitY.Copy(); set => ps.limitY = value.Copy(); }
         }
 
         public struct MinMaxCurve
         {
             public AnimationCurve curve;
             public float constantMin, constantMax;
+
+            internal MinMaxCurve Copy() => new MinMaxCurve { curve = new AnimationCurve { length = curve.length }, constantMin = constantMin, constantMax = constantMax };
         }
 
         public struct Burst
@@ -50,8 +55,8 @@ namespace UnityEngine
 
     public class AnimationCurve
     {
-        int keys;
+        public int length { get; internal set; }
 
-        public int AddKey(float time, float value) => keys++;
+        public int AddKey(float time, float value) => length++;
     }
 }
