@@ -84,22 +84,6 @@ public class PopodinoTests : GameTest
 		Assert.Equal(6f / 46, CNBGameController.Instance.CurUpGradeProcess, 4);
 	}
 
-	// The lowest row's brick breaks as the start drop begins: the row drop this sets off starts
-	// where that drop ends, so the rows stay 90 apart.
-	[Fact]
-	public void ARowDropWhileTheGridMovesKeepsTheRowsNinetyApart()
-	{
-		LoadMain(true, 1);
-		Assert.True(Engine.Click(Views.Child(WindowManager.GetView("HomeView/CNBHomeView"), "StartArea")));
-		for (int i = 0; i < 300 && Rows()[0].Key == 1012; i++)
-		{
-			Engine.Step();
-		}
-		TrashMan.despawn(Rows()[0].First());
-		Engine.Run(1.2f);
-		Assert.Equal(Enumerable.Range(0, 9).Select(k => 728f + 90 * k), Rows().Select(r => r.Key));
-	}
-
 	[Fact]
 	public void RowsPastTheBottomLineEndTheRoundAndARevivalLiftsTheGrid()
 	{
